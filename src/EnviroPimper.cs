@@ -1,0 +1,163 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Runtime tuning panel for skybox, water textures, fog, light and water specular color.
+/// </summary>
+public class EnviroPimper:MonoBehaviour
+{
+    private bool m_ShowOptions;
+    public Camera _GuiCamera;
+    public Skybox _SkyboxComponent;
+    public Material[] _Skyboxes;
+    public Texture[] _Bumps;
+    public Texture[] _Fresnels;
+    private float m_fRed;
+    private float m_fGreen;
+    private float m_fBlue;
+    private float m_fAlpha;
+    private bool m_UpdateFog;
+    private bool m_UpdateLight;
+    private bool m_UpdateSpec;
+    /// <summary>
+    /// UI scale relative to a 1024-pixel-wide layout; set in Start from the screen width.
+    /// </summary>
+    private float m_nSize = 1f;
+    private MaterialLightColor m_MLC;
+    private Material m_WaterMaterial;
+
+    private void OnGUI()
+    {
+        if (GUI.Button(new Rect(8f * this.m_nSize, 8f * this.m_nSize, 96f * this.m_nSize, 32f * this.m_nSize), "Tweaks :)"))
+        {
+            if (this.m_ShowOptions)
+            {
+                this.m_ShowOptions = false;
+            }
+            else
+            {
+                this.m_ShowOptions = true;
+                // Scene lookups run only when the panel is opened, so later additions of these
+                // objects are not seen until reopening.
+                this.m_MLC = (MaterialLightColor) UnityEngine.Object.FindObjectOfType(typeof(MaterialLightColor));
+                Water water = (Water) UnityEngine.Object.FindObjectOfType(typeof(Water));
+                this.m_WaterMaterial = water.renderer.material;
+            }
+        }
+        if (this.m_ShowOptions)
+        {
+            for (int i = 0; i < this._Skyboxes.Length; i++)
+            {
+                // Buttons are stacked 64 layout units apart starting at 64.
+                if (GUI.Button(new Rect(8f * this.m_nSize, (float) (0x40 + (i * 0x40)) * this.m_nSize, 160f * this.m_nSize, 40f * this.m_nSize), this._Skyboxes[i].name))
+                {
+                    this._SkyboxComponent.material = this._Skyboxes[i];
+                }
+            }
+            for (int i = 0; i < this._Bumps.Length; i++)
+            {
+                if (GUI.Button(new Rect(856f * this.m_nSize, (float) (0x40 + (i * 0x40)) * this.m_nSize, 160f * this.m_nSize, 40f * this.m_nSize), this._Bumps[i].name))
+                {
+                    this.m_WaterMaterial.SetTexture("_BumpMap", this._Bumps[i]);
+                }
+            }
+            for (int i = 0; i < this._Fresnels.Length; i++)
+            {
+                // Fresnel buttons start one slot below the last bump button, leaving a gap row.
+                if (GUI.Button(new Rect(856f * this.m_nSize, (float) (0x40 + ((this._Bumps.Length + 1) + i) * 0x40) * this.m_nSize, 160f * this.m_nSize, 40f * this.m_nSize), this._Fresnels[i].name))
+                {
+                    this.m_WaterMaterial.SetTexture("_Fresnel", this._Fresnels[i]);
+                }
+            }
+            GUI.Box(new Rect(200f * this.m_nSize, 8f * this.m_nSize, 256f * this.m_nSize, 32f * this.m_nSize), "Universal Color Slider (UCS)");
+            GUI.Box(new Rect(200f * this.m_nSize, 64f * this.m_nSize, 96f * this.m_nSize, 32f * this.m_nSize), "R: " + (((int) (255f * this.m_fRed))).ToString());
+            this.m_fRed = GUI.HorizontalSlider(new Rect(320f * this.m_nSize, 72f * this.m_nSize, 500f * this.m_nSize, 32f * this.m_nSize), this.m_fRed, 0f, 1f);
+            GUI.Box(new Rect(200f * this.m_nSize, 128f * this.m_nSize, 96f * this.m_nSize, 32f * this.m_nSize), "G: " + (((int) (255f * this.m_fGreen))).ToString());
+            this.m_fGreen = GUI.HorizontalSlider(new Rect(320f * this.m_nSize, 136f * this.m_nSize, 500f * this.m_nSize, 32f * this.m_nSize), this.m_fGreen, 0f, 1f);
+            GUI.Box(new Rect(200f * this.m_nSize, 192f * this.m_nSize, 96f * this.m_nSize, 32f * this.m_nSize), "B: " + (((int) (255f * this.m_fBlue))).ToString());
+            this.m_fBlue = GUI.HorizontalSlider(new Rect(320f * this.m_nSize, 200f * this.m_nSize, 500f * this.m_nSize, 32f * this.m_nSize), this.m_fBlue, 0f, 1f);
+            GUI.Box(new Rect(200f * this.m_nSize, 256f * this.m_nSize, 96f * this.m_nSize, 32f * this.m_nSize), "A: " + this.m_fAlpha);
+            // Alpha doubles as fog density, hence the narrow 0 to 0.02 range.
+            this.m_fAlpha = GUI.HorizontalSlider(new Rect(320f * this.m_nSize, 264f * this.m_nSize, 500f * this.m_nSize, 32f * this.m_nSize), this.m_fAlpha, 0f, 0.02f);
+            GUI.Box(new Rect(200f * this.m_nSize, 448f * this.m_nSize, 96f * this.m_nSize, 32f * this.m_nSize), "Wave scale");
+            this.m_WaterMaterial.SetFloat("_WaveScale", GUI.HorizontalSlider(new Rect(320f * this.m_nSize, 456f * this.m_nSize, 500f * this.m_nSize, 32f * this.m_nSize), this.m_WaterMaterial.GetFloat("_WaveScale"), 0.02f, 0.15f));
+            GUI.Box(new Rect(200f * this.m_nSize, 500f * this.m_nSize, 96f * this.m_nSize, 32f * this.m_nSize), "Shininess");
+            this.m_WaterMaterial.SetFloat("_Shininess", GUI.HorizontalSlider(new Rect(320f * this.m_nSize, 508f * this.m_nSize, 500f * this.m_nSize, 32f * this.m_nSize), this.m_WaterMaterial.GetFloat("_Shininess"), 0f, 90f));
+            // Each Update button loads the target's current color into the sliders and makes it
+            // the only target the sliders write to.
+            if (GUI.Button(new Rect(200f * this.m_nSize, 320f * this.m_nSize, 192f * this.m_nSize, 32f * this.m_nSize), "Update FOG color"))
+            {
+                this.m_fRed = RenderSettings.fogColor.r;
+                this.m_fGreen = RenderSettings.fogColor.g;
+                this.m_fBlue = RenderSettings.fogColor.b;
+                this.m_fAlpha = RenderSettings.fogDensity;
+                this.m_UpdateFog = true;
+                this.m_UpdateLight = false;
+                this.m_UpdateSpec = false;
+            }
+            if (GUI.Button(new Rect(400f * this.m_nSize, 320f * this.m_nSize, 192f * this.m_nSize, 32f * this.m_nSize), "Update LIGHT color"))
+            {
+                this.m_fRed = this.m_MLC.TheLight.color.r;
+                this.m_fGreen = this.m_MLC.TheLight.color.g;
+                this.m_fBlue = this.m_MLC.TheLight.color.b;
+                this.m_UpdateFog = false;
+                this.m_UpdateLight = true;
+                this.m_UpdateSpec = false;
+            }
+            if (GUI.Button(new Rect(600f * this.m_nSize, 320f * this.m_nSize, 192f * this.m_nSize, 32f * this.m_nSize), "Update SPEC color"))
+            {
+                Water water2 = (Water) UnityEngine.Object.FindObjectOfType(typeof(Water));
+                this.m_WaterMaterial = water2.renderer.material;
+                if (this.m_WaterMaterial.HasProperty("_WaterSpecularColor"))
+                {
+                    print("Has SPEC");
+                }
+                else
+                {
+                    print("NO SPEC :(");
+                }
+                this.m_fRed = this.m_WaterMaterial.GetColor("_WaterSpecularColor").r;
+                this.m_fGreen = this.m_WaterMaterial.GetColor("_WaterSpecularColor").g;
+                this.m_fBlue = this.m_WaterMaterial.GetColor("_WaterSpecularColor").b;
+                this.m_fAlpha = this.m_WaterMaterial.GetColor("_WaterSpecularColor").a;
+                this.m_UpdateFog = false;
+                this.m_UpdateLight = false;
+                this.m_UpdateSpec = true;
+            }
+            if (this.m_UpdateFog)
+            {
+                // Fog alpha and density share one slider value.
+                RenderSettings.fogColor = new Color(this.m_fRed, this.m_fGreen, this.m_fBlue, this.m_fAlpha);
+                RenderSettings.fogDensity = this.m_fAlpha;
+                if (!RenderSettings.fog && GUI.Button(new Rect(200f * this.m_nSize, 360f * this.m_nSize, 256f * this.m_nSize, 32f * this.m_nSize), "Enable fog"))
+                {
+                    RenderSettings.fog = true;
+                }
+            }
+            if (this.m_UpdateLight)
+            {
+                // Light and specular writes force alpha to 1 regardless of the A slider.
+                this.m_MLC.TheLight.color = new Color(this.m_fRed, this.m_fGreen, this.m_fBlue, 1f);
+            }
+            if (this.m_UpdateSpec)
+            {
+                this.m_WaterMaterial.SetColor("_WaterSpecularColor", new Color(this.m_fRed, this.m_fGreen, this.m_fBlue, 1f));
+            }
+            string text = string.Concat(new object[] { "Fog color: ", ((int) (255f * RenderSettings.fogColor.r)).ToString(), ", ", ((int) (255f * RenderSettings.fogColor.g)).ToString(), ", ", ((int) (255f * RenderSettings.fogColor.b)).ToString(), "\nFog intensity: ", RenderSettings.fogDensity, "\nLight color: ", ((int) (255f * this.m_MLC.TheLight.color.r)).ToString(), ", ", ((int) (255f * this.m_MLC.TheLight.color.g)).ToString(), ", ", ((int) (255f * this.m_MLC.TheLight.color.b)).ToString(), "\n", this._SkyboxComponent.material.name, "\n", this.m_WaterMaterial.GetTexture("_BumpMap").name, "\n", this.m_WaterMaterial.GetTexture("_Fresnel").name, "\nWave scale: ", this.m_WaterMaterial.GetFloat("_WaveScale").ToString(), "\nSpec color: ", ((int) (255f * this.m_WaterMaterial.GetColor("_WaterSpecularColor").r)).ToString(), ", ", ((int) (255f * this.m_WaterMaterial.GetColor("_WaterSpecularColor").g)).ToString(), ", ", ((int) (255f * this.m_WaterMaterial.GetColor("_WaterSpecularColor").b)).ToString(), ", ", ((int) (255f * this.m_WaterMaterial.GetColor("_WaterSpecularColor").a)).ToString(), "\nShininess: ", this.m_WaterMaterial.GetFloat("_Shininess").ToString() });
+            string str2 = text;
+            GUI.Box(new Rect(8f * this.m_nSize, (float) (0x40 + (0x40 * this._Skyboxes.Length)) * this.m_nSize, 224f * this.m_nSize, 160f * this.m_nSize), str2);
+            // Empty box drawn behind the toggle as its background.
+            GUI.Box(new Rect(512f * this.m_nSize, 8f * this.m_nSize, 256f * this.m_nSize, 32f * this.m_nSize), string.Empty);
+            this._GuiCamera.enabled = GUI.Toggle(new Rect(512f * this.m_nSize, 8f * this.m_nSize, 256f * this.m_nSize, 32f * this.m_nSize), this._GuiCamera.enabled, "Show/hide fvcking GUI");
+        }
+    }
+
+    private void Start()
+    {
+        // E.g. a 2048-pixel-wide screen doubles every rectangle.
+        this.m_nSize = ((float) Screen.width) / 1024f;
+        this.m_UpdateSpec = false;
+        this.m_UpdateFog = false;
+        this.m_UpdateLight = false;
+    }
+}

@@ -1,0 +1,28 @@
+using UnityEngine;
+
+[AddComponentMenu("Scripts/GUI/GamePanel/SailboatThrustButton")]
+class SailboatThrustButton : SailboatBoatController
+{
+    public GUICtrlButton Button;
+    public float MaxSteerThrustRatio = 0.25f;
+
+    override public void Control(SailboatBoat boat, float timeDelta)
+    {
+        // Thrust falls from 1 when going straight to 0.25 at 90 degrees of steer; 45 degrees gives
+        // 0.625. Beyond 90 the Lerp clamps to 0.25.
+        float fAbsoluteSteer = Mathf.Abs( boat.SteerAngle / 90.0f );
+        fAbsoluteSteer = Mathf.Lerp(1f, 0.25f, fAbsoluteSteer);
+
+        // Holding the button or LeftControl cuts thrust to 0.
+        boat.Thrust = Button.Pressed || Input.GetKey(KeyCode.LeftControl) ? 0 : fAbsoluteSteer;
+    }
+
+    override public bool Enabled
+    {
+        set 
+        {
+            base.Enabled = value;
+            Button.enabled = value;
+        }
+    }
+}
