@@ -162,9 +162,9 @@ public class Boat : SailboatBoat
             lcounter.Name = SailboatPrefs.PlayerName;
         }
 		
-		if(Type == EBoats.PlayerSport)
+		if(Type == SailboatBoatType.Yacht)
 		{
-			// Only the player's sport boat has a sail renderer. Update uses it only for this type.
+			// Only the sailing yacht has a sail renderer. Update uses it only for this type.
 			m_SailRenderer = m_MastJoint.FindChild("Sail").renderer;
 		}
 		
@@ -198,7 +198,7 @@ public class Boat : SailboatBoat
 	    // the same speed at any frame rate.
 	    float COOL_DOWN_VARIABLE = 2.0f*Time.deltaTime;
 		
-		if(Type == EBoats.PlayerSport)
+		if(Type == SailboatBoatType.Yacht)
 		{
 			// The throttle sound is kept silent on the sailing boat. The other boat types use only
 			// the throttle sound.

@@ -1001,7 +1001,7 @@ public class MainLoop : MonoBehaviour
         m_GUI.PanelGame.Zoomer.enabled = false;
 
         // Player boats use saved control preferences; other types get fixed speedboat controls.
-        if (this.Boat.Type == SailboatBoat.EType.Player)
+        if (this.Boat.Type == SailboatBoatType.Yacht)
         {
             m_GUI.PanelGame.SpeedMode = SailboatPrefs.ForcedAutoSail ? SpeedControlMode.Locked : SailboatPrefs.SpeedControlMode;
             m_GUI.PanelGame.SailEnabled = Data.LevelInfo.ShowCompass;
@@ -1397,7 +1397,7 @@ public class MainLoop : MonoBehaviour
                         {
                             SailboatPrefs.ForcedAutoSail = !SailboatPrefs.ForcedAutoSail;
 
-                            if (this.Boat.Type == SailboatBoat.EType.Player)
+                            if (this.Boat.Type == SailboatBoatType.Yacht)
                                 m_GUI.PanelGame.SpeedMode = SailboatPrefs.ForcedAutoSail ? SpeedControlMode.Locked : SailboatPrefs.SpeedControlMode;
 
                             dialog.GetCtrl("SailorON").SetActiveRecursively(SailboatPrefs.ForcedAutoSail);
@@ -1435,7 +1435,7 @@ public class MainLoop : MonoBehaviour
                             dialog.GetCtrl("Sail/ButtonSailCasual").SetClickable(!bSailPro).SetMaterial(bSailPro ? textGreen : textWhite);
                             dialog.GetCtrl("Sail/ButtonSailPro").SetClickable(bSailPro).SetMaterial(!bSailPro ? textGreen : textWhite);
                             dialog.ClearResult();
-                            if (!SailboatPrefs.ForcedAutoSail && this.Boat.Type == SailboatBoat.EType.Player)
+                            if (!SailboatPrefs.ForcedAutoSail && this.Boat.Type == SailboatBoatType.Yacht)
                                 m_GUI.PanelGame.SpeedMode = SailboatPrefs.SpeedControlMode;
                         }
                         break;

@@ -351,10 +351,7 @@ public class MainMenuCameraScript : MonoBehaviour
             switch (m_eSelectedDialog)
             {
                 case Dialog.Main:
-                    // ModeDialog is disabled while the hire-sailor popup is open, so Escape then
-                    // closes the popup instead of quitting.
-                    if (ModeDialog.enabled) Application.Quit();
-                    else HideSailor_Dialog();
+                    Application.Quit();
                     break;
                 case Dialog.Help:
                     HelpDialog.Result = GUIDialogResult.No;
@@ -381,6 +378,9 @@ public class MainMenuCameraScript : MonoBehaviour
                     LevelDialog_ButtonClicked(LevelDialog);                    
                     break;
                 case Dialog.Mode:
+                    // ModeDialog is disabled while the hire-sailor popup is open, so Escape then
+                    // closes the popup instead of going back.
+                    if (!ModeDialog.enabled) { HideSailor_Dialog(); break; }
                     ModeDialog.Result = GUIDialogResult.No;
                     ModeDialog_ButtonClicked(ModeDialog);                    
                     break;
@@ -938,8 +938,9 @@ public class MainMenuCameraScript : MonoBehaviour
 		scroll.CurrentScroll = fScroll;
 	}
 	
-	private System.Collections.IEnumerator UpdateLevelButtonsCoroutine(SailboatModeInfo.Description from, SailboatModeInfo.Description to)
+	private System.Collections.IEnumerator UpdateLevelButtonsCoroutine(SailboatModeInfo.Description[] fromTo)
 	{
+		SailboatModeInfo.Description from = fromTo[0], to = fromTo[1];
 		// 0. check arguments
 		if (from.FullName != to.FullName)
 		{
@@ -1490,7 +1491,7 @@ public class MainMenuCameraScript : MonoBehaviour
 
         if (snapshot != null && snapshot.FullName == current.FullName)
         {
-            StartCoroutine(UpdateLevelButtonsCoroutine(snapshot, current));
+            StartCoroutine(UpdateLevelButtonsCoroutine(new SailboatModeInfo.Description[] { snapshot, current }));
         }
     }
 

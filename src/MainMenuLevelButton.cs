@@ -58,10 +58,10 @@ public class MainMenuLevelButton : MonoBehaviour
           Medal.renderer.material = GlobalGameData.Get().GetMedal(value.Medal);
           m_Time.Format(GlobalGameData.FormatTime(value.BestTime, string.Empty));
           // Stars are cumulative, so Bronze lights one, Silver two and Gold all three; this relies
-          // on the MedalType ordering.
-          Star0.renderer.enabled = (value.Medal >= MedalType.Bronze);
-          Star1.renderer.enabled = (value.Medal >= MedalType.Silver);
-          Star2.renderer.enabled = (value.Medal >= MedalType.Gold);
+          // on the Medal ordering.
+          Star0.renderer.enabled = (value.Medal >= global::Medal.Bronze);
+          Star1.renderer.enabled = (value.Medal >= global::Medal.Silver);
+          Star2.renderer.enabled = (value.Medal >= global::Medal.Gold);
         }
         else
         {
@@ -209,9 +209,9 @@ public class MainMenuLevelButton : MonoBehaviour
         Star0.gameObject.SetActive(true);
         Star1.gameObject.SetActive(true);
         Star2.gameObject.SetActive(true);
-        Star0.renderer.enabled = (description.Medal >= MedalType.Bronze);
-        Star1.renderer.enabled = (description.Medal >= MedalType.Silver);
-        Star2.renderer.enabled = (description.Medal >= MedalType.Gold);
+        Star0.renderer.enabled = (description.Medal >= global::Medal.Bronze);
+        Star1.renderer.enabled = (description.Medal >= global::Medal.Silver);
+        Star2.renderer.enabled = (description.Medal >= global::Medal.Gold);
         // Enabling each star's animation to match its renderer lets only the visible stars play.
         Star0.enabled = Star0.renderer.enabled;
         Star1.enabled = Star1.renderer.enabled;

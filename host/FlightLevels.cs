@@ -1,0 +1,48 @@
+// The flight level prefab "Captain_5" (flight-and-visuals.md J1, J5): its checkpoint gates in order and
+// its "#Path", whose first node is the plane's start on the water.
+using UnityEngine;
+
+namespace Host
+{
+	/// <summary>
+	/// Flight levels. "Captain_5": two laps of a straight course along z; the plane starts on the water at
+	/// z=-250, the map's edge at z=+-300 turns it back, and the finish gate stands beside the start gate.
+	/// </summary>
+	public static class FlightLevels
+	{
+		[LevelPrefab("Captain_5")]
+		public static GameObject Captain5()
+		{
+			GameObject root = Engine.CreatePrefab("Captain_5");
+			SailboatLevel level = root.AddComponent<SailboatLevel>();
+			level.FullName = "Captain_5";
+			level.NoOfLaps = 2;
+			level.MapSize = new Rect(-300, -300, 600, 600);
+			level._MiniMapPath = level._SkyBoxPath = level._VignettePath = "";
+			level.TextOnWater = Engine.CreatePrefab("TextOnWater");
+			Common.Text(level.TextOnWater.transform, "Text", "", 0, 20, 0);
+			Gate(root, "Start", 0, -150);
+			Gate(root, "Gate1", 0, 0);
+			Gate(root, "Gate2", 0, 150);
+			Gate(root, "Finish", 0, -140);
+			GameObject path = Common.Obj("#Path", root.transform);
+			foreach (float z in new float[] { -250, -150, 0, 150 })
+			{
+				Common.Obj("Node", path.transform, 0, 0, z);
+			}
+			path.AddComponent<RNS>().NodesOffsets = new float[0];
+			return root;
+		}
+
+		/// <summary>A buoy with its checkpoint: a trigger gate 400 wide, 200 high and 10 deep across z.</summary>
+		static void Gate(GameObject root, string name, float x, float z)
+		{
+			GameObject buoy = Common.Obj(name, root.transform, x, 0, z);
+			buoy.AddComponent<SailboatBouy>();
+			Common.Mesh(Common.Obj("#Mesh", buoy.transform));
+			GameObject gate = Common.Obj("Checkpoint", buoy.transform);
+			FlightScene.Trigger(gate, 400, 200, 10);
+			gate.AddComponent<SailboatBouyCheckpoint>().DontPulse = true;
+		}
+	}
+}
