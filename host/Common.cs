@@ -62,14 +62,21 @@ namespace Host
 
 			SailboatLevelsLoader loader = Obj("LevelsLoader").AddComponent<SailboatLevelsLoader>();
 			List<SailboatLevel> prefabs = new List<SailboatLevel>();
-			foreach (SailboatModeInfo mode in levelPrefabs ? SailboatModes : new List<SailboatModeInfo>())
+			foreach (SailboatModeInfo mode in levelPrefabs ? s_Modes : new List<SailboatModeInfo>())
 			{
 				foreach (SailboatLevelInfo level in mode.GetLevels())
 				{
 					Func<GameObject> make;
 					GameObject prefab = LevelPrefabs.TryGetValue(level.FullName, out make) ? make() : Engine.CreatePrefab(level.FullName);
 					prefab.name = level.FullName;
-					prefabs.Add(prefab.GetComponent<SailboatLevel>() ?? prefab.AddComponent<SailboatLevel>());
+					SailboatLevel sl = prefab.GetComponent<SailboatLevel>();
+					if (sl == null)
+					{
+						sl = prefab.AddComponent<SailboatLevel>();
+						sl.FullName = level.FullName;
+						sl._MiniMapPath = sl._SkyBoxPath = sl._VignettePath = "";
+					}
+					prefabs.Add(sl);
 				}
 			}
 			loader.LevelsPrefabs = prefabs.ToArray();
@@ -81,16 +88,17 @@ namespace Host
 			{
 				Obj(name, sounds.transform).AddComponent<AudioSource>();
 			}
+			sounds.transform.FindChild("MenuMusic").gameObject.AddComponent<ExternalSoundLoader>();
 			Obj("CaptainTexts").AddComponent<SailboatCaptainTexts>();
 		}
 
-		static List<SailboatModeInfo> SailboatModes = new List<SailboatModeInfo>();
+		static List<SailboatModeInfo> s_Modes = new List<SailboatModeInfo>();
 
 		/// <summary>The level table: modes as children of SailboatLevelsSettings, levels as children of modes.</summary>
 		static void BuildLevels()
 		{
 			SailboatLevelsSettings settings = Obj("LevelsSettings").AddComponent<SailboatLevelsSettings>();
-			SailboatModes.Clear();
+			s_Modes.Clear();
 			SailboatModeInfo m = settings.Captain = Mode(settings, "Captain", GameMode.Default, 0);
 			m.SteerEnabled = m.SailEnabled = m.PathDrawingEnabled = true;
 			Level(m, "Captain_1", SailboatRaceType.Sailboat, 3, 0, 0);
@@ -118,7 +126,7 @@ namespace Host
 			info.Mode = mode;
 			info.Map = "Lake";
 			info.PointsRequired = points;
-			SailboatModes.Add(info);
+			s_Modes.Add(info);
 			return info;
 		}
 

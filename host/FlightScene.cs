@@ -5,6 +5,19 @@ using UnityEngine;
 
 namespace Host
 {
+	/// <summary>Placeholder art for the plane: its label tells where it flies, so the screen shows the flight.</summary>
+	public class PlaneLabel : MonoBehaviour
+	{
+		public Plane Plane;
+
+		void LateUpdate()
+		{
+			Vector3 p = Plane.transform.position;
+			GetComponent<TextMesh>().text = string.Format("x {0:F0} y {1:F0} z {2:F0}, heading {3:F0}, pitch {4:F0}, roll {5:F0}, speed {6:F0}",
+				p.x, p.y, p.z, Plane.transform.eulerAngles.y, Plane.Pitch, Plane.Roll, Plane.CurrentSpeed);
+		}
+	}
+
 	/// <summary>
 	/// Builds the flight scene. The world has its water at y=0 and the level from FlightLevels; the GUI
 	/// stands apart at y=5000 before its own orthographic camera: each dialog is a full-screen panel with
@@ -24,6 +37,7 @@ namespace Host
 			go.AddComponent<BoxCollider>().size = new Vector3(6, 2, 6);
 			Plane plane = go.AddComponent<Plane>();
 			plane.MeshNode = Common.Mesh(Common.Obj("Mesh", go.transform)).transform;
+			Common.Text(plane.MeshNode, "Label", "").gameObject.AddComponent<PlaneLabel>().Plane = plane;
 			plane.WaterTrails = Emitters(go, "Trail");
 			plane.SplashEmitters = Emitters(go, "Splash");
 			plane.TakingOffEmitters = Emitters(go, "TakingOff");
@@ -58,6 +72,7 @@ namespace Host
 			drawer.DotsAfter = 2;
 			drawer.LineUV = drawer.DotUV = new Rect(0, 0, 1, 1);
 			BuildGui();
+			Scenery.AddToFlight(loop);
 		}
 
 		/// <summary>The air map: the water (tag "Water") and a rock (tag "LevelColliders") to crash into.</summary>
@@ -97,6 +112,7 @@ namespace Host
 			sphere.isTrigger = true;
 			sphere.radius = 3;
 			Common.Mesh(go);
+			go.AddComponent<TextMesh>().text = "*BOOM*";
 			SailboatPlaneExplosion explosion = go.AddComponent<SailboatPlaneExplosion>();
 			explosion.LifeTime = 4;
 			return explosion;
@@ -142,11 +158,9 @@ namespace Host
 		/// <summary>The result dialog with every child name GetGameFinishedState reads.</summary>
 		static GUIDialog3DScript Finished()
 		{
-			GUIDialog3DScript d = Dialog("LevelFinished", "ButtonExit", "ButtonRepeat", "ButtonNext", "ButtonStageUnlocked");
+			GUIDialog3DScript d = Dialog("LevelFinished", "ButtonExit", "ButtonRepeat", "ButtonNext", "ButtonStageUnlocked",
+				"ButtonModeUnlocked", "ButtonNextPlayerLevel", "ButtonLastLevel", "ButtonBoatUnlocked");
 			Transform t = d.transform;
-			d.CustomButtons = new[] { d.CustomButtons[0], d.CustomButtons[1], d.CustomButtons[2], d.CustomButtons[3],
-				Button(t, "ButtonLastLevel", 2, -3.2f), Button(t, "ButtonNextPlayerLevel", 0, -4.5f),
-				Button(t, "ButtonBoatUnlocked", 6, -3.2f), Button(t, "ButtonModeUnlocked", -6, -3.2f) };
 			Labels(d, "TextMode={0}", "TextLevel={0}", "TextYourTime=Your time: {0}", "TextBestTime_text=Best time:",
 				"TextBestTime={0}", "SpriteNewRecord=NEW RECORD!", "Captain_text={0}");
 			Common.Mesh(Common.Obj("SpriteMedal", t, 6, 3, -0.1f));
@@ -222,7 +236,7 @@ namespace Host
 			return notify;
 		}
 
-		/// <summary>A full-screen dialog with its buttons in the bottom row, 4 units apart from x=-6.</summary>
+		/// <summary>A full-screen dialog with its buttons in rows of four at the bottom, 4 units apart from x=-6.</summary>
 		static GUIDialog3DScript Dialog(string name, params string[] buttons)
 		{
 			GameObject go = Common.Obj(name, null, GuiOrigin.x, GuiOrigin.y, GuiOrigin.z + 10);
@@ -233,7 +247,7 @@ namespace Host
 			dialog.CustomButtons = new Collider[buttons.Length];
 			for (int i = 0; i < buttons.Length; i++)
 			{
-				dialog.CustomButtons[i] = Button(go.transform, buttons[i], -6 + 4 * i, -4.5f);
+				dialog.CustomButtons[i] = Button(go.transform, buttons[i], -6 + 4 * (i % 4), -4.5f + 1.3f * (i / 4));
 			}
 			Common.Anim(go, GUICtrlAnim.FinishedAction.Disable);
 			return dialog;

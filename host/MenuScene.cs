@@ -21,6 +21,7 @@ namespace Host
 			gui.tag = "GUICamera";
 			gui.AddComponent<Camera>().depth = 1;
 			camera.AddComponent<ManagedSound>().SampleName = "MenuMusic";
+			camera.GetComponent<ManagedSound>().Play(); // the music plays from the start; the menu fades it in
 			MainMenuCameraScript menu = camera.AddComponent<MainMenuCameraScript>();
 			menu.ProMode = true;
 			menu.Speed = 5;
@@ -138,13 +139,13 @@ namespace Host
 			IDNews news = menu._News = board.AddComponent<IDNews>();
 			news._Collider = Common.Box(board, 8, 4);
 			news._Board = Common.Mesh(board);
-			string url = "file://" + Application.dataPath + "/news/";
-			news._AndroidNewsVersionAdress = news._iOSNewsVersionAdress = url + "version.txt";
-			news._TextureAdressAndroid = news._TextureAdress = url + "banner.png";
-			news._AndroidLink = news._IOSLink = url + "link.txt";
+			news._AndroidNewsVersionAdress = news._iOSNewsVersionAdress = NewsServer.Address("version.txt");
+			news._TextureAdressAndroid = news._TextureAdress = NewsServer.Address("banner.png");
+			news._AndroidLink = news._IOSLink = NewsServer.Address("link.txt");
 			news._TESTNewsVersionAdress = news._TESTTextureAdress = news._TESTIOSLink = "";
 
 			menu.TrainingDialog = Dialog("Training", 200, "Back");
+			Scenery.AddToMenu(menu);
 		}
 
 		/// <summary>A camera path of two nodes from (x0, z0) to (x1, z1).</summary>
@@ -167,6 +168,7 @@ namespace Host
 			dialog.CustomButtons = new Collider[0];
 			dialog.DontDrag = new Collider[0];
 			dialog.MinDragRequired = 20;
+			go.AddComponent<ManagedSound>().SampleName = "Click";
 			if (back != null)
 			{
 				Button(go.transform, "NoButton", back, -6, -4);

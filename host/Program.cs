@@ -69,6 +69,7 @@ namespace Host
 		public static int Main(string[] args)
 		{
 			Scenes.Register();
+			NewsServer.StartUnlessSet();
 			Engine.LoadScene(Scenes.Boot, false);
 			Player player = new Player(Console.Out);
 			Engine.Frame();

@@ -83,6 +83,7 @@ public class RenderLayers : MonoBehaviour {
 		
 		mesh.Optimize();
 		mesh . RecalculateBounds () ;
+		Quad.GetComponent<MeshFilter>().mesh = mesh;
 	}
 }
 /// <summary>

@@ -429,9 +429,8 @@ public class Boid {
 	void SeePredators() 
 	{
 		List<Boid> predatorBoids = CurrentFlock.BoidsPredators;
-		// nearestPredatorDist is not reset here, so with no visible predator it keeps the last
-		// found distance.
 		nearestPredatorPosition = Vector2.zero;
+		nearestPredatorDist = Mathf.Infinity;
 		float min_distance = Mathf.Infinity;
 		int size = predatorBoids.Count;
 		for (int i=size-1; i>=0; i--)

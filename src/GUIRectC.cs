@@ -109,6 +109,24 @@ public class GUIRectC : MonoBehaviour
 		mesh.RecalculateBounds ();
 	}
 	
+	/// <summary>
+	/// The live medal sprites send these three messages to pick the medal's part of the texture.
+	/// </summary>
+	public void SetUvStart (Vector2 uv)
+	{
+		UvStart = uv;
+	}
+
+	public void SetUvEnd (Vector2 uv)
+	{
+		UvEnd = uv;
+	}
+
+	public void RefreshUV ()
+	{
+		UpdateUVs();
+	}
+
 	public void UpdateUVs ()
 	{
 		// If this is called before any Build, for example before Awake, it falls back to a full

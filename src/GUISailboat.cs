@@ -24,7 +24,7 @@ public class GUISailboat : GUIBase
 	
 	public static new GUISailboat Instance
 	{get{ 
-		if (s_Instance != null)
+		if (s_Instance == null)
 			s_Instance = FindObjectOfType(typeof(GUISailboat)) as GUISailboat;
 		return (GUISailboat)s_Instance;	
 	}}

@@ -79,12 +79,11 @@ public class GUISailboatTutorial : GUIBase
 		
 		SailboatModeInfo modeInfo = GlobalGameData.Get().ModeInfo;
 		
-		// A missing or non-tutorial mode info is replaced by setting the tutorial mode and then
-		// reading it again.
+		// A missing or non-tutorial mode info is replaced by the tutorial mode, set as the menu sets it.
 		if (modeInfo == null || modeInfo.Mode != GameMode.Tutorial)
 		{
 			SailboatPrefs.GameMode = GameMode.Tutorial;
-			modeInfo = GlobalGameData.Get().ModeInfo;
+			modeInfo = GlobalGameData.Get().ModeInfo = SailboatLevelsSettings.Instance[GameMode.Tutorial];
 		}
 		
 		// Level 0 enables only the sail and its tasks. Every other level enables only steering.

@@ -106,11 +106,34 @@ public class GameCenterObject : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Currently has no effect. Callers get no submission or error.
+	/// Reports the achievement as complete under its Game Center id; ids with no entry in the map are skipped.
+	/// </summary>
+	public static void UnlockAchievement(int nAchievement)
+	{
+		if (AchievementsMap.ContainsKey(nAchievement))
+		{
+			Social.ReportProgress(AchievementsMap[nAchievement], 100.0, null);
+		}
+	}
+
+	/// <summary>
+	/// Reports the score to the board under its Game Center id; fTime is not sent, boards with no entry in
+	/// the map are skipped.
 	/// </summary>
 	public static void SubmitScore( int nLeaderboard, int nScore, float fTime ) 
 	{
-			
-	}	
+		if (LeaderboardMap.ContainsKey(nLeaderboard))
+		{
+			Social.ReportScore(nScore, LeaderboardMap[nLeaderboard], null);
+		}
+	}
+
+	/// <summary>
+	/// Opens Game Center's leaderboards.
+	/// </summary>
+	public static void ShowRankings()
+	{
+		Social.ShowLeaderboardUI();
+	}
 	
 }

@@ -498,6 +498,7 @@ public class GlobalGameData : GlobalGameDataBase {
     /// Launch game rankings
     /// </summary>
     public void LaunchRankings() {
+        GameCenterObject.ShowRankings();
     }
 
     /// <summary>
@@ -505,6 +506,7 @@ public class GlobalGameData : GlobalGameDataBase {
     /// </summary>
     /// <param name="nAchivement">The achivement</param>
     public void UnlockAchivement(int nAchivement) {
+        GameCenterObject.UnlockAchievement(nAchivement);
     }
 
     /// <summary>
@@ -514,6 +516,7 @@ public class GlobalGameData : GlobalGameDataBase {
     /// <param name="nScore">Score</param>
     /// <param name="fTime">Time, or -1 if not applicable</param>
     public void SubmitScore(int nLeaderboard, int nScore, float fTime) {
+        GameCenterObject.SubmitScore(nLeaderboard, nScore, fTime);
     }
 
     /// <summary>
@@ -534,6 +537,7 @@ public class GlobalGameData : GlobalGameDataBase {
     /// <param name="nScore">Score</param>
     /// <param name="fTime">Time, or -1 if not applicable</param>
     public void SubmitScoreNow(int nLeaderboard, int nScore, float fTime) {
+        GameCenterObject.SubmitScore(nLeaderboard, nScore, fTime);
     }
 
     /// <summary>
@@ -542,6 +546,7 @@ public class GlobalGameData : GlobalGameDataBase {
     /// <param name="nLeaderboard">The leaderboard</param>
     /// <param name="nScore">Score</param>
     public void SubmitScoreNow(int nLeaderboard, int nScore) {
+        GameCenterObject.SubmitScore(nLeaderboard, nScore, -1);
     }
 
 

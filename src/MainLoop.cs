@@ -122,6 +122,7 @@ public class MainLoop : MonoBehaviour
         if (m_GUI.PanelGame.Zoomer != null)
         {
             m_GUI.PanelGame.Zoomer.Zoom = CameraZoom;
+            m_GUI.PanelGame.Zoomer.ZoomChanged += Zoomer_ZoomChanged;
         }
         //wybiernaie levelu
         if (GlobalGameData.Get().LevelInfo != null)
@@ -155,7 +156,7 @@ public class MainLoop : MonoBehaviour
         StartCoroutine(GetApplauseCoroutine(3));
     }
 
-    private IEnumerator GetApplauseCoroutine(int nRepeatCount)
+    protected IEnumerator GetApplauseCoroutine(int nRepeatCount)
     {
         // The repeat count is capped by the number of clips. A gold medal (3) with only two clips
         // plays two.
@@ -554,6 +555,8 @@ public class MainLoop : MonoBehaviour
 
         // From here on, nCurrentXP means the XP after the reward, for unlock lookups.
         nCurrentXP = nNextXP;
+        HandleAchievements(nOldXP, nCurrentXP, gainedMedal, level_info);
+        SailboatAchivements.OnAfterLevelFinished();
 
         bool done = false;
         // The loop repeats only after returning from the skill dialog; every other button leaves
@@ -739,7 +742,7 @@ public class MainLoop : MonoBehaviour
                 }
         }
     }
-    private void ShowFinishedDialog(SailboatLevelInfo info, float fScore, bool bNewBestScore, Medal gainedMedal, GUIDialog3DScript dialog)
+    protected void ShowFinishedDialog(SailboatLevelInfo info, float fScore, bool bNewBestScore, Medal gainedMedal, GUIDialog3DScript dialog)
     {
         dialog.FormatLabel("TextMode", info.Mode.FullName);
         dialog.FormatLabel("TextLevel", info.FullName);
@@ -922,7 +925,7 @@ public class MainLoop : MonoBehaviour
         }
     }
 
-    private IEnumerator GetXPAnimationCoroutine(int nCurrentXP, int nNextXP, GUIDialog3DScript dialog, float fDuration)
+    protected IEnumerator GetXPAnimationCoroutine(int nCurrentXP, int nNextXP, GUIDialog3DScript dialog, float fDuration)
     {
         PlayerLevel currentLevel = null;
         PlayerLevel nextLevel = null;
@@ -1274,7 +1277,7 @@ public class MainLoop : MonoBehaviour
         }
     }
 
-    private void SetBoatAngleAndPosition(SailboatBoat boat, Transform path)
+    protected void SetBoatAngleAndPosition(SailboatBoat boat, Transform path)
     {
         Transform boatT = boat.transform;
         // The boat starts at the path's first child, and only its yaw is set from StartAngle;
@@ -1503,7 +1506,7 @@ public class MainLoop : MonoBehaviour
         }
     }
 
-    private void UpdateCamera()
+    protected void UpdateCamera()
     {
         // Zoom 0..1 lerps between the min and max values. Example: zoom 0.5 with the default FOVs
         // 15..35 gives 25.

@@ -397,6 +397,7 @@ public class MainLoopFlight : MonoBehaviour
 		nCurrentXP = nNextXP;
 
         HandleAchievements(nOldXP, nCurrentXP, gainedMedal, info);
+        SailboatAchivements.OnAfterLevelFinished();
 
 		bool done = false;
 		// Only the upgrade branch clears the flag, redrawing the dialog and waiting for another

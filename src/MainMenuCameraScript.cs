@@ -162,6 +162,7 @@ public class MainMenuCameraScript : MonoBehaviour
 		MainDialog.CustomButtons[1].gameObject.SetActive(false);
 
 		m_bWasUserInput = false;
+		StartCoroutine(StartMusic());
 
         if (Application.isEditor)
         {
@@ -252,7 +253,7 @@ public class MainMenuCameraScript : MonoBehaviour
     private IEnumerator StartMusic()
     {
         yield return new WaitForSeconds(2.0f);
-        yield return Util.GetComponent<ManagedSound>(this).GetFadeCoroutine(this.MusicFadeTime, true);
+        yield return StartCoroutine(Util.GetComponent<ManagedSound>(this).GetFadeCoroutine(this.MusicFadeTime, true));
     }
 
     private bool IsEnterNameVisible
@@ -1491,7 +1492,7 @@ public class MainMenuCameraScript : MonoBehaviour
 
         if (snapshot != null && snapshot.FullName == current.FullName)
         {
-            StartCoroutine(UpdateLevelButtonsCoroutine(new SailboatModeInfo.Description[] { snapshot, current }));
+            StartCoroutine("UpdateLevelButtonsCoroutine", new SailboatModeInfo.Description[] { snapshot, current });
         }
     }
 

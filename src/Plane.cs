@@ -387,7 +387,8 @@ public class Plane : ManualRigidbody
 
 	private void OnDeadlyCollision()
 	{
-		BroadcastMessage("OnPlaneCrashed", this);
+		// Handed to MainLoopFlight, which sits on another object than the plane.
+		((MainLoopFlight)FindObjectOfType(typeof(MainLoopFlight))).OnPlaneCrashed(this);
 		StartCoroutine(ExplosionCoroutine());
 	}
 

@@ -78,7 +78,7 @@ class SailboatGamePanelRace
 
 			for(int i = 0 ; i < m_aControls.Length ; i++)
 			{
-				m_aControls[i].GetCtrl("TextPlayer").Format(m_aLapCounters[i].name);
+				m_aControls[i].GetCtrl("TextPlayer").Format(m_aLapCounters[i].Name);
 				m_aControls[i].GetCtrl("TextTime").Format(m_aLapCounters[i].CurrentCheckpointTime);
 			}
 		}

@@ -566,7 +566,7 @@ print("m_fFinishTime - DrawTextOnWater ");
 		}
 		else if (checkpoint.enabled)
 		{
-			HandleSaviorAchievement();
+			HandleSaviorAchievement(checkpoint);
 			
 			return true;
 		}
@@ -574,8 +574,12 @@ print("m_fFinishTime - DrawTextOnWater ");
 		return false;
 	}
 
-	void HandleSaviorAchievement()
+	void HandleSaviorAchievement(SailboatBouyCheckpoint checkpoint)
 	{
+		if (checkpoint is SailboatBouyCastaway)
+		{
+			SailboatPrefs.CastawaysRescued++;
+		}
 	}
 	
 	void UnselectCheckpoint(SailboatBouyCheckpoint checkpoint)

@@ -144,6 +144,7 @@ public static class SailboatPrefs
 	public static int CastawaysRescued
 	{
 		get { return PlayerPrefs.GetInt("CastawaysRescued", 0); }
+		set { PlayerPrefs.SetInt("CastawaysRescued", value); }
 	}
 	
 	/// <summary>

@@ -167,6 +167,7 @@ public class SailboatSailDisplay : MonoBehaviour
         // The range is passed negated and swapped. Quality is inverted, so a higher
         // CurrentAngleQuality leans toward green.
         UpdateBackground(-fMax, -fMin, 1f - m_Boat.CurrentAngleQuality, bNegate);
+        UpdateSail(m_Boat.ForceOnSail);
     }
 
     private Vector3 GetPosition(float fAngle)

@@ -47,13 +47,15 @@ public class UnderWater : MonoBehaviour
 		RenderSettings.fog = true;
 		RenderSettings.fogDensity = AirFogDensity;
 		RenderSettings.fogColor = AirFogColor;
+		Shader.SetGlobalColor ("FogColor", AirFogColor);
+		Shader.SetGlobalFloat ("FogDensity", AirFogDensity);
 		Camera.main.backgroundColor = AirFogColor;
 	}
 
 	void setUnderWaterFog ()
 	{
-		// Underwater fog goes to shader globals, while air fog uses RenderSettings. Both only set
-		// the main camera's background to match.
+		// Underwater fog goes to the shader globals; air fog writes them back and sets RenderSettings.
+		// Both set the main camera's background to match.
 		Shader.SetGlobalColor ("FogColor", UnderWaterFogColor);
 		Shader.SetGlobalFloat ("FogDensity", UnderWaterFogDensity);
 		Camera.main.backgroundColor = UnderWaterFogColor;

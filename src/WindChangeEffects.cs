@@ -37,6 +37,7 @@ public class WindChangeEffects : MonoBehaviour
 
 		m_aFadeIn  = new Color[WaterA.mesh.vertices.Length];
 		m_aFadeOut = new Color[m_aFadeIn.Length];
+		StartCoroutine(CheckWind());
 	}
 
 	/// <summary>

@@ -19,11 +19,12 @@ namespace UnityEngine
 		private byte[] m_Bytes = new byte[0];
 		private string m_Error;
 		private volatile bool m_Done;
+		private readonly Task m_Task;
 
 		public WWW(string url)
 		{
 			m_Url = url;
-			Task.Run(Fetch);
+			m_Task = Task.Run(Fetch);
 		}
 
 		private void Fetch()
@@ -58,7 +59,8 @@ namespace UnityEngine
 		}
 
 		public string url { get { return m_Url; } }
-		public bool isDone { get { return m_Done; } }
+		/// <summary>Asking waits for the request's end, so that a run does not depend on how fast frames go.</summary>
+		public bool isDone { get { m_Task.Wait(); return m_Done; } }
 		public float progress { get { return m_Done ? 1f : 0f; } }
 		public string error { get { return m_Done ? m_Error : null; } }
 		public byte[] bytes { get { return m_Done ? m_Bytes : new byte[0]; } }
@@ -86,10 +88,10 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>A blank clip named after the file (also on failure: no sound is played anyway).</summary>
+		/// <summary>A blank clip named after the file, or null when the request failed (ExternalSoundLoader checks it).</summary>
 		public AudioClip audioClip
 		{
-			get { return new AudioClip(Path.GetFileNameWithoutExtension(m_Url), 0f); }
+			get { return error == null ? new AudioClip(Path.GetFileNameWithoutExtension(m_Url), 0f) : null; }
 		}
 	}
 }

@@ -15,6 +15,14 @@ namespace Sailboat.Tests
 		public readonly string Prefs;
 		public Player Player;
 
+		/// <summary>The news server (host/Data/news) that the menu's IDNews asks, started once for all tests.</summary>
+		public static readonly NewsServer News;
+
+		static GameRun()
+		{
+			News = new NewsServer();
+		}
+
 		/// <summary>Starts with a fresh PlayerPrefs file, or with the given one (a restart).</summary>
 		public GameRun(string prefs = null, bool boot = true)
 		{

@@ -1,0 +1,158 @@
+// The race levels (race.md J6-J9): buoys with their checkpoints in order from start to finish, the
+// player's "#Path", the opponents' "#PathEnemy1".."#PathEnemyN" and the countdown's "#CameraPath". The
+// wind blows towards -x: a course along +z is a beam reach, heading +x is in the dead angle.
+using UnityEngine;
+
+namespace Host
+{
+	/// <summary>The level prefabs of the Captain, Steerman and Yachtsman modes.</summary>
+	public static class RaceLevels
+	{
+		/// <summary>A race against three boats, with the countdown's camera path.</summary>
+		[LevelPrefab("Captain_1")]
+		static GameObject Captain1()
+		{
+			GameObject level = Straight("Captain_1", 3, 350, 0);
+			Transform cam = Common.Obj("#CameraPath", level.transform).transform;
+			CameraNode(cam, -40, 30, -30, 0, 0, 40);
+			CameraNode(cam, 40, 20, -10, 0, 0, 20);
+			CameraNode(cam, 0, 8, -20, 0, 0, 4);
+			return level;
+		}
+
+		/// <summary>A time attack, as long as the untrimmed sail takes silver (about 55 s) and a trimmed one gold.</summary>
+		[LevelPrefab("Captain_2")]
+		static GameObject Captain2()
+		{
+			return Straight("Captain_2", 0, 380, 0);
+		}
+
+		[LevelPrefab("Captain_3")]
+		static GameObject Captain3()
+		{
+			return Straight("Captain_3", 1, 250, 0);
+		}
+
+		[LevelPrefab("Captain_4")]
+		static GameObject Captain4()
+		{
+			return Straight("Captain_4", 2, 300, 0);
+		}
+
+		[LevelPrefab("Yachtsman_1")]
+		static GameObject Yachtsman1()
+		{
+			return Straight("Yachtsman_1", 3, 350, 30);
+		}
+
+		/// <summary>Two laps of a loop (the mode follows the path); start and finish share their line.</summary>
+		[LevelPrefab("Steerman_1")]
+		static GameObject Steerman1()
+		{
+			GameObject level = Level("Steerman_1", 2, 0, 2);
+			Gate(level, "Start", 0, 0, 0, 30);
+			Gate(level, "Top", -18, 59, 90, 20);
+			Gate(level, "West", -39, 30, 0, 20);
+			Gate(level, "Finish", 0, 0, 0, 30);
+			float[] lap = { 0, 12, 0, 42, -9, 57, -27, 60, -39, 48, -39, 12, -24, -18, -7, -6 };
+			Path(level, "#Path", 0, Loop(0, -25, lap));
+			Path(level, "#PathEnemy1", 0, Loop(-10, -30, lap));
+			Path(level, "#PathEnemy2", 0, Loop(10, -30, lap));
+			return level;
+		}
+
+		/// <summary>A time attack along a gentle S the mode's boat follows.</summary>
+		[LevelPrefab("Steerman_2")]
+		static GameObject Steerman2()
+		{
+			GameObject level = Level("Steerman_2", 1, 0, 1);
+			Gate(level, "Start", 0, 0, 0, 40);
+			Gate(level, "CP1", 0, 120, 0, 40);
+			Gate(level, "CP2", 0, 240, 0, 40);
+			Gate(level, "Finish", 0, 290, 0, 40);
+			Path(level, "#Path", 0, 0, -10, 12, 60, 0, 120, -12, 180, 0, 240, 0, 320);
+			return level;
+		}
+
+		/// <summary>A course along +z: start, two checkpoints, finish; opponents in lanes beside the player.</summary>
+		static GameObject Straight(string name, int opponents, float finish, float windOffset)
+		{
+			GameObject level = Level(name, 1, windOffset, 1);
+			Gate(level, "Start", 0, 20, 0, 100);
+			Gate(level, "CP1", 0, 20 + (finish - 20) / 3, 0, 100);
+			Gate(level, "CP2", 0, 20 + (finish - 20) * 2 / 3, 0, 100);
+			Gate(level, "Finish", 0, finish, 0, 100);
+			Path(level, "#Path", 0, 0, 0, 0, finish / 2, 0, finish + 100);
+			float[] lanes = { -30, -15, 15 };
+			for (int i = 0; i < opponents; i++)
+			{
+				Path(level, "#PathEnemy" + (i + 1), 0, lanes[i], 0, lanes[i], finish / 2, lanes[i], finish + 150);
+			}
+			return level;
+		}
+
+		internal static GameObject Level(string name, int laps, float windOffset, float windMultiplier)
+		{
+			GameObject go = Engine.CreatePrefab(name);
+			SailboatLevel level = go.AddComponent<SailboatLevel>();
+			level.FullName = name;
+			level.NoOfLaps = laps;
+			level.WindAngleOffet = windOffset;
+			level.WindMultiplier = windMultiplier;
+			level.MapSize = new Rect(-60, -80, 120, 700);
+			level._MiniMapPath = level._SkyBoxPath = level._VignettePath = "";
+			GameObject text = Engine.CreatePrefab("TextOnWater");
+			Common.Text(text.transform, "Text", "", 0, 3, 0);
+			level.TextOnWater = text;
+			return go;
+		}
+
+		/// <summary>A buoy with its checkpoint: a trigger box width wide across the course, 4 deep, starting disabled.</summary>
+		internal static void Gate(GameObject level, string name, float x, float z, float yaw, float width)
+		{
+			GameObject bouy = Common.Obj(name, level.transform, x, 0, z);
+			bouy.transform.rotation = Quaternion.Euler(0, yaw, 0);
+			bouy.AddComponent<SailboatBouy>();
+			GameObject cp = Common.Obj("Checkpoint", bouy.transform);
+			cp.transform.localScale = new Vector3(width, 20, 4);
+			cp.AddComponent<BoxCollider>().isTrigger = true;
+			SailboatBouyCheckpoint checkpoint = cp.AddComponent<SailboatBouyCheckpoint>();
+			checkpoint.PulseSpeed = 1;
+			checkpoint.enabled = false;
+		}
+
+		/// <summary>An RNS path with nodes at the (x, z) pairs; the first node is the start, heading startAngle.</summary>
+		internal static void Path(GameObject level, string name, float startAngle, params float[] xz)
+		{
+			GameObject go = Common.Obj(name, level.transform);
+			for (int i = 0; i < xz.Length; i += 2)
+			{
+				Common.Obj("Node" + (i / 2 + 1), go.transform, xz[i], 0, xz[i + 1]);
+			}
+			RNS rns = go.AddComponent<RNS>();
+			rns.NodesOffsets = new float[0];
+			rns.StartAngle = startAngle;
+		}
+
+		/// <summary>From (x, z) two laps of the loop, then on past the line.</summary>
+		static float[] Loop(float x, float z, float[] lap)
+		{
+			float[] path = new float[4 + lap.Length * 2 + 4];
+			path[0] = x;
+			path[1] = z;
+			lap.CopyTo(path, 2);
+			lap.CopyTo(path, 2 + lap.Length);
+			path[path.Length - 4] = 0;
+			path[path.Length - 3] = 12;
+			path[path.Length - 2] = 0;
+			path[path.Length - 1] = 40;
+			return path;
+		}
+
+		static void CameraNode(Transform path, float x, float y, float z, float tx, float ty, float tz)
+		{
+			Transform node = Common.Obj("Camera" + (path.childCount + 1), path, x, y, z).transform;
+			node.rotation = Quaternion.LookRotation(new Vector3(tx - x, ty - y, tz - z));
+		}
+	}
+}
