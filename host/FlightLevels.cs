@@ -1,21 +1,21 @@
-// The flight level prefab "Captain_5" (flight-and-visuals.md J1, J5): its checkpoint gates in order and
+// The flight level prefab "Bonus" (flight-and-visuals.md J1, J5): its checkpoint gates in order and
 // its "#Path", whose first node is the plane's start on the water.
 using UnityEngine;
 
 namespace Host
 {
 	/// <summary>
-	/// Flight levels. "Captain_5": two laps of a straight course along z; the plane starts on the water at
+	/// Flight levels. "Bonus": two laps of a straight course along z; the plane starts on the water at
 	/// z=-250, the map's edge at z=+-300 turns it back, and the finish gate stands beside the start gate.
 	/// </summary>
 	public static class FlightLevels
 	{
-		[LevelPrefab("Captain_5")]
+		[LevelPrefab("Bonus")]
 		public static GameObject Captain5()
 		{
-			GameObject root = Engine.CreatePrefab("Captain_5");
+			GameObject root = Engine.CreatePrefab("Bonus");
 			SailboatLevel level = root.AddComponent<SailboatLevel>();
-			level.FullName = "Captain_5";
+			level.FullName = "Bonus";
 			level.NoOfLaps = 2;
 			level.MapSize = new Rect(-300, -300, 600, 600);
 			level._MiniMapPath = level._SkyBoxPath = level._VignettePath = "";

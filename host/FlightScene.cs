@@ -256,11 +256,10 @@ namespace Host
 		/// <summary>A button: a box collider with its name (less "Button") as its label.</summary>
 		static Collider Button(Transform parent, string name, float x, float y)
 		{
-			Common.Text(parent, name, name.Replace("Button", ""), x, y, -0.2f);
-			return Common.Box(parent.FindChild(name).gameObject, 3.5f, 1.2f);
+			return Common.Box(Common.Text(parent, name, name.Replace("Button", ""), x, y, -0.2f).gameObject, 3.5f, 1.2f);
 		}
 
-		/// <summary>Labels "Name=template" in a column from y=4 down; each has a renderer, so it can be hidden.</summary>
+		/// <summary>Labels "Name=template" in a column (in a dialog from y=4 down); each has a renderer, so it can be hidden.</summary>
 		static TextMesh[] Labels(Component parent, params string[] labels)
 		{
 			TextMesh[] result = new TextMesh[labels.Length];

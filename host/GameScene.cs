@@ -127,6 +127,7 @@ namespace Host
 			}
 			go.AddComponent<SailboatLapCounter>();
 			go.AddComponent<SailboatGhost>();
+			go.AddComponent<TouristAchievement>();
 			go.AddComponent<CompassShow>()._Renderers = new[] { Common.Mesh(Common.Obj("Compass", go.transform, 0, 2, 0)) };
 			return boat;
 		}

@@ -9,10 +9,10 @@ namespace Host
 	public static class RaceLevels
 	{
 		/// <summary>A race against three boats, with the countdown's camera path.</summary>
-		[LevelPrefab("Captain_1")]
+		[LevelPrefab("PRO Stage 1")]
 		static GameObject Captain1()
 		{
-			GameObject level = Straight("Captain_1", 3, 350, 0);
+			GameObject level = Straight("PRO Stage 1", 3, 350, 0);
 			Transform cam = Common.Obj("#CameraPath", level.transform).transform;
 			CameraNode(cam, -40, 30, -30, 0, 0, 40);
 			CameraNode(cam, 40, 20, -10, 0, 0, 20);
@@ -20,36 +20,40 @@ namespace Host
 			return level;
 		}
 
-		/// <summary>A time attack, as long as the untrimmed sail takes silver (about 55 s) and a trimmed one gold.</summary>
-		[LevelPrefab("Captain_2")]
+		/// <summary>A time attack, as long as the untrimmed sail takes silver (about 55 s) and a trimmed one gold; the tourist's palm island lies west of the course.</summary>
+		[LevelPrefab("PRO Stage 2")]
 		static GameObject Captain2()
 		{
-			return Straight("Captain_2", 0, 380, 0);
+			GameObject level = Straight("PRO Stage 2", 0, 380, 0);
+			GameObject island = Common.Obj("PalmIsland", level.transform, -20, 0, 90);
+			island.tag = "TouristCollider";
+			island.AddComponent<BoxCollider>().size = new Vector3(30, 4, 6);
+			return level;
 		}
 
-		[LevelPrefab("Captain_3")]
+		[LevelPrefab("PRO Stage 3")]
 		static GameObject Captain3()
 		{
-			return Straight("Captain_3", 1, 250, 0);
+			return Straight("PRO Stage 3", 1, 250, 0);
 		}
 
-		[LevelPrefab("Captain_4")]
+		[LevelPrefab("PRO Stage 4")]
 		static GameObject Captain4()
 		{
-			return Straight("Captain_4", 2, 300, 0);
+			return Straight("PRO Stage 4", 2, 300, 0);
 		}
 
-		[LevelPrefab("Yachtsman_1")]
+		[LevelPrefab("PRO Stage 7")]
 		static GameObject Yachtsman1()
 		{
-			return Straight("Yachtsman_1", 3, 350, 30);
+			return Straight("PRO Stage 7", 3, 350, 30);
 		}
 
 		/// <summary>Two laps of a loop (the mode follows the path); start and finish share their line.</summary>
-		[LevelPrefab("Steerman_1")]
+		[LevelPrefab("PRO Stage 5")]
 		static GameObject Steerman1()
 		{
-			GameObject level = Level("Steerman_1", 2, 0, 2);
+			GameObject level = Level("PRO Stage 5", 2, 0, 2);
 			Gate(level, "Start", 0, 0, 0, 30);
 			Gate(level, "Top", -18, 59, 90, 20);
 			Gate(level, "West", -39, 30, 0, 20);
@@ -62,10 +66,10 @@ namespace Host
 		}
 
 		/// <summary>A time attack along a gentle S the mode's boat follows.</summary>
-		[LevelPrefab("Steerman_2")]
+		[LevelPrefab("PRO Stage 6")]
 		static GameObject Steerman2()
 		{
-			GameObject level = Level("Steerman_2", 1, 0, 1);
+			GameObject level = Level("PRO Stage 6", 1, 0, 1);
 			Gate(level, "Start", 0, 0, 0, 40);
 			Gate(level, "CP1", 0, 120, 0, 40);
 			Gate(level, "CP2", 0, 240, 0, 40);

@@ -455,7 +455,7 @@ public class SailboatBoat : MonoBehaviour
 				float angle = Vector3.Angle(dir, Vector3.forward) * ((Vector3.Cross(dir, Vector3.forward).y > 0.0f) ? -1 : 1);
 				// When the step is tiny the boat is not repositioned, so a near-stationary boat
 				// keeps its heading instead of getting a noisy direction.
-				if (!Util.Approximately(fStep * 0.2f, 0.0f, 0.1f))
+				if (!Util.Approximately(fStep, 0.0f))
 				{
 					MovePosition(position);
 					MoveRotation(Quaternion.Euler(0.0f, angle, 0.0f));

@@ -59,7 +59,7 @@ namespace Sailboat.Tests
 			Assert.Equal("Tutorial_2", g.Text(Levels + "Level2/Name"));
 			g.Do("tap Level/NoButton", "wait 1.5", "tap " + Modes + "ButtonSteerman", "wait 1.5");
 			Assert.Equal(GameMode.Steerman, SailboatPrefs.GameMode);
-			Assert.Equal("Steerman_1", g.Text(Levels + "Level1/Name"));
+			Assert.Equal("PRO Stage 5", g.Text(Levels + "Level1/Name"));
 			Assert.Equal("0/15", g.Text(Modes + "ButtonCaptain/#Available/TextStars"));
 			Assert.False(g.Shown(Modes + "ButtonHelp"));
 			Assert.False(g.Shown(Modes + "ButtonYachtman"));
@@ -71,7 +71,7 @@ namespace Sailboat.Tests
 		{
 			GameRun g = ToCaptainLevels();
 			GlobalGameData data = GlobalGameData.Get();
-			Assert.Equal("Captain_1", g.Text(Levels + "Level1/Name"));
+			Assert.Equal("PRO Stage 1", g.Text(Levels + "Level1/Name"));
 			Assert.Same(data.MaterialMedalNone, Player.Find(Levels + "Level1/Medal").renderer.sharedMaterial);
 			Assert.Same(data.MaterialMedalUnavailable, Player.Find(Levels + "Level3/Medal").renderer.sharedMaterial);
 			Assert.Equal("2 stars to go", g.Text(Levels + "Level3/NonTutorial/Inactive/PointsRequired/Text"));
@@ -85,7 +85,7 @@ namespace Sailboat.Tests
 			Assert.NotNull(Object.FindObjectOfType(typeof(LoadingScreen)));
 			g.Do("wait 1");
 			Assert.Null(Object.FindObjectOfType(typeof(MainMenuCameraScript)));
-			Assert.Equal("Captain_2", GlobalGameData.Get().LevelInfo.FullName);
+			Assert.Equal("PRO Stage 2", GlobalGameData.Get().LevelInfo.FullName);
 		}
 
 		[Fact]
