@@ -49,30 +49,34 @@ namespace Host
 			return Straight("PRO Stage 7", 3, 350, 30);
 		}
 
-		/// <summary>Two laps of a loop (the mode follows the path); start and finish share their line.</summary>
-		[LevelPrefab("PRO Stage 5")]
+		/// <summary>
+		/// Two laps of a figure eight (the mode follows the path): up-wind of the line, a left loop over the
+		/// top and a right loop under it, so no leg heads into the wind; start and finish share the line.
+		/// </summary>
+		[LevelPrefab("Steerman_1")]
 		static GameObject Steerman1()
 		{
-			GameObject level = Level("PRO Stage 5", 2, 0, 2);
-			Gate(level, "Start", 0, 0, 0, 30);
-			Gate(level, "Top", -18, 59, 90, 20);
-			Gate(level, "West", -39, 30, 0, 20);
-			Gate(level, "Finish", 0, 0, 0, 30);
-			float[] lap = { 0, 12, 0, 42, -9, 57, -27, 60, -39, 48, -39, 12, -24, -18, -7, -6 };
-			Path(level, "#Path", 0, Loop(0, -25, lap));
-			Path(level, "#PathEnemy1", 0, Loop(-10, -30, lap));
-			Path(level, "#PathEnemy2", 0, Loop(10, -30, lap));
+			GameObject level = Level("Steerman_1", 2, 0, 1.5f);
+			Gate(level, "Start", 0, 0, 0, 16);
+			Gate(level, "Top", 0, 45, 90, 20);
+			Gate(level, "Bottom", 0, -45, 90, 20);
+			Gate(level, "Finish", 0, 0, 0, 16);
+			float[] lap = { 0, 0, 12, 20, 8, 40, -8, 48, -20, 36, -16, 20, 0, 0, 12, -20, 8, -40, -8, -48, -20, -36, -16, -20 };
+			Path(level, "#Path", 38, Loop(-10, -13, lap));
+			Path(level, "#PathEnemy1", 54, Loop(-14, -10, lap));
+			Path(level, "#PathEnemy2", 20, Loop(-6, -16, lap));
 			return level;
 		}
 
-		/// <summary>A time attack along a gentle S the mode's boat follows.</summary>
+		/// <summary>A time attack along a gentle S the mode's boat follows, rescuing two castaways (in any order) on the way.</summary>
 		[LevelPrefab("PRO Stage 6")]
 		static GameObject Steerman2()
 		{
 			GameObject level = Level("PRO Stage 6", 1, 0, 1);
+			level.GetComponent<SailboatLevel>().OrderDoesMatter = false;
 			Gate(level, "Start", 0, 0, 0, 40);
-			Gate(level, "CP1", 0, 120, 0, 40);
-			Gate(level, "CP2", 0, 240, 0, 40);
+			Gate(level, "CP1", 0, 120, 0, 40, true);
+			Gate(level, "CP2", 0, 240, 0, 40, true);
 			Gate(level, "Finish", 0, 290, 0, 40);
 			Path(level, "#Path", 0, 0, -10, 12, 60, 0, 120, -12, 180, 0, 240, 0, 320);
 			return level;
@@ -111,8 +115,8 @@ namespace Host
 			return go;
 		}
 
-		/// <summary>A buoy with its checkpoint: a trigger box width wide across the course, 4 deep, starting disabled.</summary>
-		internal static void Gate(GameObject level, string name, float x, float z, float yaw, float width)
+		/// <summary>A buoy with its checkpoint (a castaway to rescue when castaway): a trigger box width wide across the course, 4 deep, starting disabled.</summary>
+		internal static void Gate(GameObject level, string name, float x, float z, float yaw, float width, bool castaway = false)
 		{
 			GameObject bouy = Common.Obj(name, level.transform, x, 0, z);
 			bouy.transform.rotation = Quaternion.Euler(0, yaw, 0);
@@ -120,7 +124,7 @@ namespace Host
 			GameObject cp = Common.Obj("Checkpoint", bouy.transform);
 			cp.transform.localScale = new Vector3(width, 20, 4);
 			cp.AddComponent<BoxCollider>().isTrigger = true;
-			SailboatBouyCheckpoint checkpoint = cp.AddComponent<SailboatBouyCheckpoint>();
+			SailboatBouyCheckpoint checkpoint = castaway ? cp.AddComponent<SailboatBouyCastaway>() : cp.AddComponent<SailboatBouyCheckpoint>();
 			checkpoint.PulseSpeed = 1;
 			checkpoint.enabled = false;
 		}
@@ -141,15 +145,12 @@ namespace Host
 		/// <summary>From (x, z) two laps of the loop, then on past the line.</summary>
 		static float[] Loop(float x, float z, float[] lap)
 		{
-			float[] path = new float[4 + lap.Length * 2 + 4];
+			float[] path = new float[2 + lap.Length * 2 + 4];
 			path[0] = x;
 			path[1] = z;
 			lap.CopyTo(path, 2);
 			lap.CopyTo(path, 2 + lap.Length);
-			path[path.Length - 4] = 0;
-			path[path.Length - 3] = 12;
-			path[path.Length - 2] = 0;
-			path[path.Length - 1] = 40;
+			new float[] { 0, 0, 12, 20 }.CopyTo(path, path.Length - 4);
 			return path;
 		}
 

@@ -213,10 +213,10 @@ namespace Host
 			align._BroadcastMessage = "";
 		}
 
-		/// <summary>The menu: the frame rate cap, a frame behind each panel and the segments of the boat bars.</summary>
+		/// <summary>The menu: the frame rate cap (its FPS label off), a frame behind each panel and the segments of the boat bars.</summary>
 		public static void AddToMenu(MainMenuCameraScript menu)
 		{
-			Common.Obj("FrameRate").AddComponent<FrameRateManager>()._FPS = 60;
+			Common.Obj("FrameRate").AddComponent<FrameRateManager>().enabled = false;
 			foreach (GUIDialog3DScript dialog in new[] { menu.MainDialog, menu.ModeDialog, menu.HireSailorDialog, menu.LevelDialog,
 				menu.SelectBoatDialog, menu.HelpDialog, menu.AboutDialog, menu.NewsDialog, menu.TrainingDialog })
 			{

@@ -10,8 +10,8 @@ namespace Host
 {
 	/// <summary>
 	/// Builds the tutorial scene. As in the race scene, the GUI stands 10 units before the GUI camera and a
-	/// typed path reads "GUI/Begin/ButtonStart"; the sail slider is "GUI/PanelGame/SailHorizontal(Clone)/Track/Knob",
-	/// the wheel "GUI/PanelGame/SteerCasual(Clone)/Wheel".
+	/// typed path reads "GUI/Begin/ButtonStart"; the sail slider is "GUI/PanelGame/#SailHorizontal(Clone)/Track/Knob",
+	/// the wheel "GUI/PanelGame/#SteerCasual(Clone)/Wheel/Rim".
 	/// </summary>
 	public static class TutorialScene
 	{
