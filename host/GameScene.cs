@@ -31,7 +31,7 @@ namespace Host
 			for (int i = 1; i <= 3; i++)
 			{
 				GameObject slot = BoatObject("Opponent" + i, opponents);
-				Setup(slot.AddComponent<SailboatBoatNPC>()).WaypointTolerance = 6;
+				Setup(slot.AddComponent<SailboatBoatNPC>()).WaypointTolerance = 12;
 				slot.AddComponent<SailboatLapCounter>();
 				slot.SetActive(false);
 			}

@@ -5,7 +5,9 @@ using UnityEngine;
 
 namespace Host
 {
-	/// <summary>The level prefabs of the Captain, Steerman and Yachtsman modes.</summary>
+	/// <summary>
+	/// The level prefabs of the Captain (PRO Stage 1-4), Steerman (5, 6) and Yachtsman (7) modes.
+	/// </summary>
 	public static class RaceLevels
 	{
 		/// <summary>A race against three boats, with the countdown's camera path.</summary>
@@ -53,14 +55,14 @@ namespace Host
 		/// Two laps of a figure eight (the mode follows the path): up-wind of the line, a left loop over the
 		/// top and a right loop under it, so no leg heads into the wind; start and finish share the line.
 		/// </summary>
-		[LevelPrefab("Steerman_1")]
+		[LevelPrefab("PRO Stage 5")]
 		static GameObject Steerman1()
 		{
-			GameObject level = Level("Steerman_1", 2, 0, 1.5f);
-			Gate(level, "Start", 0, 0, 0, 16);
-			Gate(level, "Top", 0, 45, 90, 20);
-			Gate(level, "Bottom", 0, -45, 90, 20);
-			Gate(level, "Finish", 0, 0, 0, 16);
+			GameObject level = Level("PRO Stage 5", 2, 0, 1.5f);
+			Gate(level, "Start", 0, 0, 0, 24);
+			Gate(level, "Top", 0, 45, 90, 36);
+			Gate(level, "Bottom", 0, -45, 90, 36);
+			Gate(level, "Finish", 0, 0, 0, 24);
 			float[] lap = { 0, 0, 12, 20, 8, 40, -8, 48, -20, 36, -16, 20, 0, 0, 12, -20, 8, -40, -8, -48, -20, -36, -16, -20 };
 			Path(level, "#Path", 38, Loop(-10, -13, lap));
 			Path(level, "#PathEnemy1", 54, Loop(-14, -10, lap));

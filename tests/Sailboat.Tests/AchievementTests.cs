@@ -68,12 +68,12 @@ namespace Sailboat.Tests
 		}
 
 		[Fact]
-		public void ARaceThatRaisesThePlayerLevelUnlocksIt()
+		public void AWonRaceUnlocksTheNewPlayerLevelAndTheLevelsGold()
 		{
-			GameRun g = Race(Game(95), "Captain", 1, "tap HireSailor/NoButton", "wait 1.5");
-			g.Do("wait 90", "tap GUI/Ranking/ButtonOK", "wait 5");
-			Assert.Equal(105, SailboatPrefs.PlayerXP);
-			Assert.Equal(new[] { Achievement("02"), Achievement("01") }, Social.Reported);
+			GameRun g = Race(Game(), "Captain", 1, "tap HireSailor/NoButton", "wait 1.5");
+			g.Do("drag GUI/PanelGame/#SailHorizontal(Clone)/Track/Knob -55 0 0.5", "wait 90", "tap GUI/Ranking/ButtonOK", "wait 5");
+			Assert.Equal(100, SailboatPrefs.PlayerXP);
+			Assert.Equal(new[] { Achievement("02"), Achievement("05"), Achievement("01") }, Social.Reported);
 		}
 
 		[Fact]
