@@ -55,6 +55,8 @@ namespace Host
 			follow.LookAt = boat.LookAtMe;
 			follow.LookAtHelper = Common.Obj("LookAtHelper").transform;
 			follow.RotateWithTarget = true;
+			follow.Height = 8;
+			follow.Distance = 20;
 			follow.RotationDamping = follow.HeightDamping = 3;
 			MainLoop loop = camera.AddComponent<MainLoop>();
 			loop.CameraPramsStationary = CameraParams();
@@ -98,7 +100,7 @@ namespace Host
 			Scenery.AddToGame(loop, gui, guiCam);
 		}
 
-		/// <summary>The map: the water is enough.</summary>
+		/// <summary>The map: the water (and the scenery of Scenery.AddToMap).</summary>
 		[SceneBuilder("Lake")]
 		public static void BuildLake()
 		{
@@ -200,7 +202,8 @@ namespace Host
 			dialog.CustomButtons = new Collider[buttons.Length / 4];
 			for (int i = 0; i < buttons.Length; i += 4)
 			{
-				dialog.CustomButtons[i / 4] = Button(go.transform, (string)buttons[i], (string)buttons[i + 1], System.Convert.ToSingle(buttons[i + 2]), System.Convert.ToSingle(buttons[i + 3]));
+				dialog.CustomButtons[i / 4] = Button(go.transform, (string)buttons[i], (string)buttons[i + 1],
+					System.Convert.ToSingle(buttons[i + 2]), System.Convert.ToSingle(buttons[i + 3]));
 			}
 			go.SetActive(active);
 			return dialog;

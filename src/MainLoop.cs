@@ -1293,6 +1293,8 @@ public class MainLoop : MonoBehaviour
 
     private IEnumerator GetPauseState()
     {
+        // The state before the pause comes back after it, so a pause on the results keeps END_MENU and saves.
+        EGameState ePrevState = m_eGameState;
         m_eGameState = EGameState.PAUSE_MENU;
         GlobalGameData.Get().Pause = true;
         SoundManager.Instance.Pause = true;
@@ -1477,7 +1479,7 @@ public class MainLoop : MonoBehaviour
             ((MonoBehaviour)script.Key).enabled = (bool)script.Value;
 
         m_GUI.PanelGame.Enabled = true;
-        m_eGameState = EGameState.GAMEPLAY;
+        m_eGameState = ePrevState;
     }
 
     private void LookAtPlane()
