@@ -110,7 +110,7 @@ namespace Host
 			m.SteerEnabled = m.FallowPathEnabled = true;
 			Level(m, "PRO Stage 5", SailboatRaceType.Sailboat, 2, 0, 0);
 			Level(m, "PRO Stage 6", SailboatRaceType.Sailboat, 0, 0, 0);
-			m = settings.Yachtsman = Mode(settings, "Yachtsman", GameMode.Yachtsman, 6);
+			m = settings.NewMode = Mode(settings, "Yachtsman", GameMode.NewMode, 6);
 			m.SteerEnabled = m.SailEnabled = true;
 			Level(m, "PRO Stage 7", SailboatRaceType.Sailboat, 3, 0, 0);
 			m = settings._Tutorial = Mode(settings, "Tutorial", GameMode.Tutorial, 0);

@@ -63,7 +63,7 @@ namespace Sailboat.Tests
 			Assert.Equal("0/15", g.Text(Modes + "ButtonCaptain/#Available/TextStars"));
 			Assert.False(g.Shown(Modes + "ButtonHelp"));
 			Assert.False(g.Shown(Modes + "ButtonYachtman"));
-			Assert.False(SailboatLevelsSettings.Instance.Yachtsman.IsAvailable);
+			Assert.False(SailboatLevelsSettings.Instance.NewMode.IsAvailable);
 		}
 
 		[Fact]
