@@ -15,15 +15,38 @@ namespace Host
 	{
 		internal static Transform s_Gui;
 
-		[SceneBuilder(Scenes.Game)]
-		public static void Build()
+		/// <summary>The GUI camera far above the lake and the "GUI" root 10 units before it (s_Gui).</summary>
+		internal static Camera GuiCamera()
 		{
-			Common.Build();
 			GameObject guiCamera = Common.Obj("GUICamera", null, 0, 5000, 0);
 			guiCamera.tag = "GUICamera";
 			Camera guiCam = guiCamera.AddComponent<Camera>();
 			guiCam.depth = 1;
 			s_Gui = Common.Obj("GUI", null, 0, 5000, 10).transform;
+			return guiCam;
+		}
+
+		/// <summary>The main camera following the boat.</summary>
+		internal static GameObject MainCamera(Boat boat)
+		{
+			GameObject camera = Common.Obj("MainCamera", null, 0, 8, -20);
+			camera.tag = "MainCamera";
+			camera.AddComponent<Camera>();
+			FallowCameraScript follow = camera.AddComponent<FallowCameraScript>();
+			follow.LookAt = boat.LookAtMe;
+			follow.LookAtHelper = Common.Obj("LookAtHelper").transform;
+			follow.RotateWithTarget = true;
+			follow.Height = 8;
+			follow.Distance = 20;
+			follow.RotationDamping = follow.HeightDamping = 3;
+			return camera;
+		}
+
+		[SceneBuilder(Scenes.Game)]
+		public static void Build()
+		{
+			Common.Build();
+			Camera guiCam = GuiCamera();
 			GUISailboat gui = s_Gui.gameObject.AddComponent<GUISailboat>();
 
 			Boat boat = PlayerBoat();
@@ -48,16 +71,7 @@ namespace Host
 			drawer.LineUV = new Rect(0, 0, 1, 0.5f);
 			drawer.DotUV = new Rect(0, 0.5f, 1, 0.5f);
 
-			GameObject camera = Common.Obj("MainCamera", null, 0, 8, -20);
-			camera.tag = "MainCamera";
-			camera.AddComponent<Camera>();
-			FallowCameraScript follow = camera.AddComponent<FallowCameraScript>();
-			follow.LookAt = boat.LookAtMe;
-			follow.LookAtHelper = Common.Obj("LookAtHelper").transform;
-			follow.RotateWithTarget = true;
-			follow.Height = 8;
-			follow.Distance = 20;
-			follow.RotationDamping = follow.HeightDamping = 3;
+			GameObject camera = MainCamera(boat);
 			MainLoop loop = camera.AddComponent<MainLoop>();
 			loop.CameraPramsStationary = CameraParams();
 			loop.CameraParamsRotating = CameraParams();

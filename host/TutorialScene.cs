@@ -19,23 +19,13 @@ namespace Host
 		public static void Build()
 		{
 			Common.Build();
-			GameObject guiCamera = Common.Obj("GUICamera", null, 0, 5000, 0);
-			guiCamera.tag = "GUICamera";
-			Camera guiCam = guiCamera.AddComponent<Camera>();
-			guiCam.depth = 1;
-			Transform gui = GameScene.s_Gui = Common.Obj("GUI", null, 0, 5000, 10).transform;
+			Camera guiCam = GameScene.GuiCamera();
+			Transform gui = GameScene.s_Gui;
 			GUISailboatTutorial tutorial = gui.gameObject.AddComponent<GUISailboatTutorial>();
 
 			Boat boat = tutorial._Boat = GameScene.PlayerBoat();
 			Common.Obj("TutorialCtr").AddComponent<SailboatTutorialCtr>()._Boat = boat;
-			GameObject camera = Common.Obj("MainCamera", null, 0, 8, -20);
-			camera.tag = "MainCamera";
-			camera.AddComponent<Camera>();
-			FallowCameraScript follow = camera.AddComponent<FallowCameraScript>();
-			follow.LookAt = boat.LookAtMe;
-			follow.LookAtHelper = Common.Obj("LookAtHelper").transform;
-			follow.RotateWithTarget = true;
-			follow.RotationDamping = follow.HeightDamping = 3;
+			GameObject camera = GameScene.MainCamera(boat);
 			SailboatTutorialMainLoop loop = camera.AddComponent<SailboatTutorialMainLoop>();
 			loop.CameraPramsStationary = loop.CameraParamsRotating = GameScene.CameraParams();
 			loop.Boat = boat;

@@ -172,23 +172,7 @@ public static class PlatformInput
 	/// </summary>
 	public static Cursor UpdateClick(Cursor current, Collider collider, Camera camera)
 	{
-		Refresh();
-		if (!s_bEnabled)
-		{
-			return null;
-		}
-		if (current != null && current.m_bAlive)
-		{
-			return current;
-		}
-		foreach (Cursor cursor in s_Cursors)
-		{
-			if (cursor.ClickPhase == ClickPhase.Began && IsOver(cursor, collider, camera))
-			{
-				return cursor;
-			}
-		}
-		return null;
+		return Find(current, collider, camera, false);
 	}
 	
 	/// <summary>
@@ -197,24 +181,7 @@ public static class PlatformInput
 	/// </summary>
 	public static Cursor UpdateClickWithAssigns(Cursor current, Collider collider, Camera camera)
 	{
-		Refresh();
-		if (!s_bEnabled)
-		{
-			return null;
-		}
-		if (current != null && current.m_bAlive)
-		{
-			return current;
-		}
-		foreach (Cursor cursor in s_Cursors)
-		{
-			if (!cursor.m_bAssigned && cursor.ClickPhase == ClickPhase.Began && IsOver(cursor, collider, camera))
-			{
-				cursor.m_bAssigned = true;
-				return cursor;
-			}
-		}
-		return null;
+		return Find(current, collider, camera, true);
 	}
 	
 	/// <summary>
@@ -222,6 +189,15 @@ public static class PlatformInput
 	/// assigns it to the caller; or keeps following current.
 	/// </summary>
 	public static Cursor UpdateClickWithAssigns(Cursor current)
+	{
+		return Find(current, null, null, true);
+	}
+	
+	/// <summary>
+	/// Keeps following current while it lives; else finds a cursor that went down over the collider
+	/// (any cursor still down when there is no collider), unassigned if bAssign, and assigns it then.
+	/// </summary>
+	private static Cursor Find(Cursor current, Collider collider, Camera camera, bool bAssign)
 	{
 		Refresh();
 		if (!s_bEnabled)
@@ -234,9 +210,12 @@ public static class PlatformInput
 		}
 		foreach (Cursor cursor in s_Cursors)
 		{
-			if (!cursor.m_bAssigned && cursor.ClickPhase < ClickPhase.TouchUp)
+			bool bFree = !bAssign || !cursor.m_bAssigned;
+			bool bOver = collider == null ? cursor.ClickPhase < ClickPhase.TouchUp
+				: cursor.ClickPhase == ClickPhase.Began && IsOver(cursor, collider, camera);
+			if (bFree && bOver)
 			{
-				cursor.m_bAssigned = true;
+				cursor.m_bAssigned = cursor.m_bAssigned || bAssign;
 				return cursor;
 			}
 		}
