@@ -148,9 +148,12 @@ namespace UnityEngine
 			s_Coroutines.RemoveAll(c => c.m_Done);
 		}
 
-		/// <summary>Destroys everything (no messages) and clears time, scenes' state and the other stand-ins.</summary>
+		/// <summary>Unloads the scene (OnDisable, OnDestroy), destroys the prefabs and clears time, scenes' state and the other stand-ins.</summary>
 		public static void Reset()
 		{
+			foreach (GameObject g in s_Objects.ToArray())
+				if (g.m_Transform.m_Parent == null)
+					DestroyNow(g);
 			foreach (List<GameObject> list in new[] { s_Objects, s_Prefabs })
 				foreach (GameObject g in list)
 				{

@@ -2,7 +2,6 @@
 // the race rests on.
 using System;
 using System.IO;
-using System.Reflection;
 using Host;
 using UnityEngine;
 using Xunit;
@@ -25,11 +24,6 @@ namespace Sailboat.Tests
 		/// <summary>From the start to a level's briefing: a name, the tutorial pressed (first-run gating), the mode, the level.</summary>
 		internal static GameRun Level(string mode, int level, string prefs = null, bool hire = false)
 		{
-			// Engine.Reset sends no OnDestroy, so panels of an earlier test would stay subscribed.
-			foreach (string e in new[] { "EventGameFinished", "EventFinishLine" })
-			{
-				typeof(MainLoop).GetField(e, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
-			}
 			GameRun g = new GameRun(prefs).ToModes("Me").Do("tap Mode/#ScrollPane/ButtonTraining", "wait 1.5", "tap Level/NoButton",
 				"wait 1.5", "tap Mode/#ScrollPane/Button" + mode, "wait 1");
 			if (g.Shown("HireSailor/NoButton"))
