@@ -199,7 +199,7 @@ namespace Host
 			return cams.Any(c => OnScreen(c.WorldToScreenPoint(p)));
 		}
 
-		/// <summary>Every text on the screen: "path: text" for TextMeshes some camera sees, "gui: text" for IMGUI.</summary>
+		/// <summary>Every text on the screen: "path: text" for TextMeshes some camera sees (not shrunk to nothing), "gui: text" for IMGUI.</summary>
 		public static List<string> Texts()
 		{
 			List<Camera> cams = Cameras();
@@ -207,7 +207,8 @@ namespace Host
 			foreach (TextMesh t in Object.FindObjectsOfType(typeof(TextMesh)))
 			{
 				Renderer r = t.GetComponent<Renderer>();
-				if (!string.IsNullOrEmpty(t.text) && (r == null || r.enabled) && Seen(cams, t.transform.position))
+				if (!string.IsNullOrEmpty(t.text) && (r == null || r.enabled) && t.transform.lossyScale.sqrMagnitude > 1e-6f
+					&& Seen(cams, t.transform.position))
 				{
 					list.Add(PathOf(t.transform) + ": " + t.text.Replace("\n", " | "));
 				}

@@ -111,6 +111,7 @@ namespace Host
 			level.WindMultiplier = windMultiplier;
 			level.MapSize = new Rect(-60, -80, 120, 700);
 			level._MiniMapPath = level._SkyBoxPath = level._VignettePath = "";
+			level.LightColor = Color.white;
 			GameObject text = Engine.CreatePrefab("TextOnWater");
 			Common.Text(text.transform, "Text", "", 0, 3, 0);
 			level.TextOnWater = text;
