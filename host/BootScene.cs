@@ -16,6 +16,7 @@ namespace Host
 			loader.ProceedOnInput = true;
 			loader.Logo = Part(boot, "Logo", "SAILBOAT RACING", 1);
 			loader.Text = Part(boot, "Text", "Tap to continue", -2);
+			loader.Text.EndType = GUICtrlAnim.FinishedAction.Loop;
 			loader.TextBackground = Part(boot, "TextBackground", null, -2);
 			loader.Backgrounds = new[] { Part(boot, "Background", null, 0) };
 			loader.LoadingText = Common.Text(boot.transform, "LoadingText", "Loading...", 0, -3, 10).gameObject;

@@ -417,7 +417,7 @@ namespace Host
 		static SailboatBoatController Sail(string name, float angle)
 		{
 			GameObject sail = Engine.CreatePrefab(name);
-			KineticScroll slider = angle == 0 ? Slider(sail.transform, 7.5f, -2.7f, 0, 4, 1) : Slider(sail.transform, 5, -4.9f, angle, 4, 1);
+			KineticScroll slider = angle == 0 ? Slider(sail.transform, 7.5f, -2.7f, 0, 4, 1) : Slider(sail.transform, 5, -4.4f, angle, 4, 1);
 			return Script<SailboatBoatController>(sail, "SailboatSailCasual", "Slider", slider, "ChangeSpeed", 2f, "ShakeAmplitude", 0.03f,
 				"UpArrow", Label(slider.transform, "UpArrow", "^ trim", 0, 1).gameObject,
 				"DownArrow", Label(slider.transform, "DownArrow", "v trim", 0, -1).gameObject);

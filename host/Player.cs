@@ -54,7 +54,7 @@ namespace Host
 					case "key": Key(a[1], 0); break;
 					case "hold": Key(a[1], F(a[2])); break;
 					case "tilt": Input.HostAcceleration = new Vector3(F(a[1]), F(a[2]), F(a[3])); Engine.Frame(); break;
-					case "type": TouchScreenKeyboard.HostType(line.Trim().Substring(5)); Engine.Run(0.5f); break;
+					case "type": TouchScreenKeyboard.HostType(line.Trim().Substring(4).TrimStart()); Engine.Run(0.5f); break;
 					case "screen": Screen(); break;
 					case "quit": Engine.Quit(); return false;
 					default: m_Out.WriteLine("? commands: wait S, tap PATH, drag PATH DX DY S, pinch D, key NAME, hold NAME S, tilt X Y Z, type TEXT, screen, quit"); break;

@@ -101,7 +101,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>One frame: fixed steps, Start, Update, animation, coroutines, LateUpdate, visibility, OnGUI,
-		/// end-of-frame coroutines, destroys, queued scene loads, input.</summary>
+		/// end-of-frame coroutines, destroys, queued scene loads and their Starts, input.</summary>
 		public static void Frame()
 		{
 			Time.frameCount++;
@@ -143,6 +143,8 @@ namespace UnityEngine
 			s_Loads.Clear();
 			foreach (KeyValuePair<string, bool> load in loads)
 				Guard(() => LoadScene(load.Key, load.Value));
+			if (loads.Length > 0)
+				StartPending();
 			Guard(Input.EndFrame);
 			s_Behaviours.RemoveAll(b => b.m_Destroyed || b.m_GameObject.m_IsPrefab);
 			s_Coroutines.RemoveAll(c => c.m_Done);

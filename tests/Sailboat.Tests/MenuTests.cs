@@ -163,7 +163,7 @@ namespace Sailboat.Tests
 			info.Save();
 			SailboatPrefs.PlayerXP += info.GetXP(45f);
 			GlobalGameData.Get().LoadMenu(MainMenuCameraScript.Dialog.Level);
-			g.Do("wait 1");
+			g.Do("wait 0.98");
 			Assert.Equal("", g.Text(Levels + "Level2/NonTutorial/Active/Time"));
 			Assert.True(CameraX > 75);
 			g.Do("wait 8");
