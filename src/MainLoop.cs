@@ -767,6 +767,57 @@ public class MainLoop : MonoBehaviour
         dialog.SetLabelVisible("TextTimeGC", false);
     }
 
+    /// <summary>
+    /// The achievement of the player level just reached.
+    /// </summary>
+    protected void HandlePlayerLevelAchievements(PlayerLevel currentLevel)
+    {
+        switch (Data.GetLevelNumber(currentLevel))
+        {
+            case 1:
+                break;
+            case 2:
+                //nazwa: cast off
+                Data.UnlockAchivement(216544);
+                break;
+            case 3:
+                //nazwa: Shipping
+                Data.UnlockAchivement(216554);
+                break;
+            case 4:
+                //nazwa: Set for sail
+                Data.UnlockAchivement(216564);
+                break;
+            case 5:
+                //nazwa: Trusty Seadog
+                Data.UnlockAchivement(216644);
+                break;
+            case 6:
+                //nazwa: Sadly Asail
+                Data.UnlockAchivement(216654);
+                break;
+            case 7:
+                //nazwa: Aristocatsailor
+                Data.UnlockAchivement(216664);
+                break;
+            case 8:
+                //nazwa: Seamaster
+                Data.UnlockAchivement(216674);
+                break;
+            case 9:
+                //nazwa: Lord of the Jungle
+                Data.UnlockAchivement(216744);
+                break;
+            case 10:
+                //nazwa: The Need for seed
+                Data.UnlockAchivement(216754);
+                break;
+            default:
+                Debug.LogError("Nie ma takiego levelu");
+                break;
+        }
+    }
+
     private void HandleAchievements(int nOldXP, int nCurrentXP, Medal medal, SailboatLevelInfo info)
     {
         //osiągnięcia przy wejściu na nowy poziom gracza
@@ -775,50 +826,7 @@ public class MainLoop : MonoBehaviour
         // Achievements fire only when the XP gain crossed into a new player level.
         if (oldLevel != currentLevel)
         {
-            switch (Data.GetLevelNumber(currentLevel))
-            {
-                case 1:
-                    break;
-                case 2:
-                    //nazwa: cast off
-                    Data.UnlockAchivement(216544);
-                    break;
-                case 3:
-                    //nazwa: Shipping
-                    Data.UnlockAchivement(216554);
-                    break;
-                case 4:
-                    //nazwa: Set for sail
-                    Data.UnlockAchivement(216564);
-                    break;
-                case 5:
-                    //nazwa: Trusty Seadog
-                    Data.UnlockAchivement(216644);
-                    break;
-                case 6:
-                    //nazwa: Sadly Asail
-                    Data.UnlockAchivement(216654);
-                    break;
-                case 7:
-                    //nazwa: Aristocatsailor
-                    Data.UnlockAchivement(216664);
-                    break;
-                case 8:
-                    //nazwa: Seamaster
-                    Data.UnlockAchivement(216674);
-                    break;
-                case 9:
-                    //nazwa: Lord of the Jungle
-                    Data.UnlockAchivement(216744);
-                    break;
-                case 10:
-                    //nazwa: The Need for seed
-                    Data.UnlockAchivement(216754);
-                    break;
-                default:
-                    Debug.LogError("Nie ma takiego levelu");
-                    break;
-            }
+            HandlePlayerLevelAchievements(currentLevel);
         }
 
         //odblokowywanie dodatkowych celow w danych levelach

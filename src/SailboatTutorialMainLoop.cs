@@ -110,7 +110,7 @@ public class SailboatTutorialMainLoop : MainLoop
 		Boat.Mute = true;
 		Raise(EventEndGame);
 		
-		// The result is kept as a race's is: the best time, its medal and the XP.
+		// The result is kept as a race's is: the best time, its medal, the XP and a new rank's achievement.
 		float fScore = level.FinishTime - level.StartTime;
 		bool bNewBestTime = info.SetScore(fScore);
 		if (bNewBestTime)
@@ -121,7 +121,10 @@ public class SailboatTutorialMainLoop : MainLoop
 		int nNextXP = nOldXP + info.GetXP(medal);
 		SailboatPrefs.PlayerXP = nNextXP;
 		if (data.GetPlayerLevel(nOldXP) != data.GetPlayerLevel(nNextXP))
+		{
 			SailboatPrefs.SkillPoints += data.GetPlayerLevel(nNextXP).UpgradePoints;
+			HandlePlayerLevelAchievements(data.GetPlayerLevel(nNextXP));
+		}
 		
 		yield return new WaitForSeconds(2.0f);
 		m_GUI.CloseAll();

@@ -57,6 +57,7 @@ namespace Sailboat.Tests
 			Assert.Equal(info.BestTime, SailboatPrefs.Times[info.Mode, info]);
 			Assert.Equal(Medal.Gold, info.GetMedal());
 			Assert.Equal(info.XPForGold, SailboatPrefs.PlayerXP);
+			Assert.Equal(new[] { "Social: achievement id.SCPro.Ach.02 100" }, Social.Reported);
 			Assert.Equal("Serenity", SailboatPrefs.PlayerBoatName);
 			g.Do("tap GUI/End/ButtonNext", "wait 3");
 			Assert.Equal("Tutorial_2", g.Text("GUI/Begin/TextLevel"));
