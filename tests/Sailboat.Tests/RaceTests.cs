@@ -364,6 +364,8 @@ namespace Sailboat.Tests
 		{
 			Scene(GameMode.Default, 0);
 			SailboatLevelInfo info = GlobalGameData.Get().LevelInfo;
+			Assert.Equal(-1, SailboatPrefs.Times[info.Mode, info]);
+			Assert.Equal(-1, SailboatPrefs.Positions[info.Mode, info]);
 			Assert.True(info.SetScore(50));
 			Assert.False(info.SetScore(55));
 			Assert.True(info.SetScore(45));

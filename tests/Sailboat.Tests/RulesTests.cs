@@ -1,5 +1,4 @@
-// Rules the jobs rest on: the save layer over PlayerPrefs and the claiming of touches (issue 3).
-using Host;
+// Rules the jobs rest on: the claiming of touches (issue 3).
 using UnityEngine;
 using Xunit;
 
@@ -7,27 +6,6 @@ namespace Sailboat.Tests
 {
 	public class RulesTests
 	{
-		[Fact]
-		public void BestTimeAndPositionSurviveAReloadAndUnsetReadsMinusOne()
-		{
-			GameRun g = new GameRun(null, false);
-			Engine.RegisterScene("Data", () => Common.Build());
-			Engine.LoadScene("Data", false);
-			SailboatModeInfo mode = SailboatLevelsSettings.Instance[GameMode.Default];
-			SailboatLevelInfo level = mode[1], other = mode[0];
-			level.BestTime = 42.5f;
-			level.BestPosition = 2;
-			level.Save();
-			PlayerPrefs.Load(g.Prefs);
-			level.BestTime = -1;
-			level.BestPosition = -1;
-			mode.Restore();
-			Assert.Equal(42.5f, level.BestTime);
-			Assert.Equal(2, level.BestPosition);
-			Assert.Equal(-1, other.BestTime);
-			Assert.Equal(-1, other.BestPosition);
-		}
-
 		[Fact]
 		public void ATouchClaimedByOneCallerIsNotHandedToASecond()
 		{
