@@ -219,11 +219,6 @@ namespace UnityEngine
 			m_States.RemoveAll(state => state.name == clipName);
 		}
 
-		public int GetClipCount()
-		{
-			return m_States.Count;
-		}
-
 		public IEnumerator GetEnumerator()
 		{
 			return m_States.ToArray().GetEnumerator();

@@ -30,7 +30,6 @@ namespace UnityEngine
 		private float m_Pitch = 1f;
 		private bool m_Loop;
 		private bool m_Mute;
-		private float m_MinDistance = 1f;
 		private float m_MaxDistance = 500f;
 		private bool m_Playing;
 		private bool m_Paused;
@@ -42,7 +41,6 @@ namespace UnityEngine
 		public float pitch { get { return m_Pitch; } set { m_Pitch = value; } }
 		public bool loop { get { return m_Loop; } set { m_Loop = value; } }
 		public bool mute { get { return m_Mute; } set { m_Mute = value; } }
-		public float minDistance { get { return m_MinDistance; } set { m_MinDistance = value; } }
 		public float maxDistance { get { return m_MaxDistance; } set { m_MaxDistance = value; } }
 
 		/// <summary>Seconds played of the clip.</summary>

@@ -30,8 +30,6 @@ namespace UnityEngine
 			get { return m_AspectSet ? m_Aspect : (float)Screen.width / Screen.height; }
 			set { m_Aspect = value; m_AspectSet = true; }
 		}
-		public float nearClipPlane { get { return m_NearClipPlane; } set { m_NearClipPlane = value; } }
-		public float farClipPlane { get { return m_FarClipPlane; } set { m_FarClipPlane = value; } }
 		public Color backgroundColor { get { return m_BackgroundColor; } set { m_BackgroundColor = value; } }
 		public RenderTexture targetTexture { get { return m_TargetTexture; } set { m_TargetTexture = value; } }
 		public bool orthographic { get { return m_Orthographic; } set { m_Orthographic = value; } }

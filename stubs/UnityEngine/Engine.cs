@@ -37,8 +37,6 @@ namespace UnityEngine
 		public static TextWriter Output { get { return s_Output ?? Console.Out; } set { s_Output = value; } }
 		/// <summary>All scene GameObjects, inactive ones included, prefabs excluded (a snapshot).</summary>
 		public static IEnumerable<GameObject> SceneObjects { get { return s_Objects.ToArray(); } }
-		/// <summary>Raised by Reset: other stand-ins clear their static state here.</summary>
-		public static event Action ResetHooks;
 
 		public static void Print(string text)
 		{
@@ -184,7 +182,6 @@ namespace UnityEngine
 			Random.Reset();
 			GUI.Shown.Clear();
 			Social.Reported.Clear();
-			ResetHooks?.Invoke();
 		}
 
 		/// <summary>OnApplicationQuit to every script on an active object.</summary>
@@ -193,14 +190,6 @@ namespace UnityEngine
 			foreach (MonoBehaviour b in s_Behaviours.ToArray())
 				if (!b.m_Destroyed && !b.m_GameObject.m_IsPrefab && b.m_GameObject.activeInHierarchy)
 					Call(b, "OnApplicationQuit", null);
-		}
-
-		/// <summary>OnApplicationPause(paused) to every script on an active object.</summary>
-		public static void Pause(bool paused)
-		{
-			foreach (MonoBehaviour b in s_Behaviours.ToArray())
-				if (!b.m_Destroyed && !b.m_GameObject.m_IsPrefab && b.m_GameObject.activeInHierarchy)
-					Call(b, "OnApplicationPause", paused);
 		}
 
 		internal static void Report(Exception e)

@@ -30,7 +30,6 @@ namespace UnityEngine
 		public Transform transform { get { return m_Transform; } }
 		public string tag { get { return m_Tag; } set { m_Tag = value; } }
 		public int layer { get { return m_Layer; } set { m_Layer = value; } }
-		public bool activeSelf { get { return m_ActiveSelf; } }
 
 		/// <summary>Active and all parents active.</summary>
 		public bool activeInHierarchy

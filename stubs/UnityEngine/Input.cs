@@ -19,14 +19,12 @@ namespace UnityEngine
 		internal Vector2 m_Position;
 		internal Vector2 m_DeltaPosition;
 		internal float m_DeltaTime;
-		internal int m_TapCount;
 		internal TouchPhase m_Phase;
 
 		public int fingerId { get { return m_FingerId; } }
 		public Vector2 position { get { return m_Position; } }
 		public Vector2 deltaPosition { get { return m_DeltaPosition; } }
 		public float deltaTime { get { return m_DeltaTime; } }
-		public int tapCount { get { return m_TapCount; } }
 		public TouchPhase phase { get { return m_Phase; } }
 	}
 
@@ -72,9 +70,7 @@ namespace UnityEngine
 		private static List<Finger> s_Fingers = new List<Finger>();
 		private static HashSet<KeyCode> s_Held = new HashSet<KeyCode>();
 		private static HashSet<KeyCode> s_Down = new HashSet<KeyCode>();
-		private static HashSet<KeyCode> s_Up = new HashSet<KeyCode>();
 		private static HashSet<KeyCode> s_PendingUp = new HashSet<KeyCode>();
-		private static Dictionary<string, float> s_Axes = new Dictionary<string, float>();
 		private static Vector3 s_MousePosition;
 
 		/// <summary>The accelerometer reading (default: the device lying flat, face up).</summary>
@@ -125,19 +121,12 @@ namespace UnityEngine
 
 		public static bool GetKey(KeyCode key) { return s_Held.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return s_Down.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return s_Up.Contains(key); }
 
 		/// <summary>
-		/// "HorizontalWSAD"/"VerticalWSAD": -1..1 from the arrows or A/D and S/W held; any axis: the value
-		/// the host set, when not 0 ("Mouse ScrollWheel" lasts one frame).
+		/// "HorizontalWSAD"/"VerticalWSAD": -1..1 from the arrows or A/D and S/W held; any other axis: 0.
 		/// </summary>
 		public static float GetAxis(string axisName)
 		{
-			float value;
-			if (s_Axes.TryGetValue(axisName, out value) && value != 0f)
-			{
-				return value;
-			}
 			switch (axisName)
 			{
 				case "HorizontalWSAD": return Pair(KeyCode.RightArrow, KeyCode.D, KeyCode.LeftArrow, KeyCode.A);
@@ -163,7 +152,6 @@ namespace UnityEngine
 			Finger finger = new Finger();
 			finger.Touch.m_FingerId = fingerId;
 			finger.Touch.m_Position = pos;
-			finger.Touch.m_TapCount = 1;
 			finger.Touch.m_Phase = TouchPhase.Began;
 			s_Fingers.Add(finger);
 		}
@@ -217,19 +205,13 @@ namespace UnityEngine
 			{
 				s_PendingUp.Add(key);
 			}
-			else if (s_Held.Remove(key))
+			else
 			{
-				s_Up.Add(key);
+				s_Held.Remove(key);
 			}
 		}
 
-		/// <summary>Host: sets an axis value (kept until set again, but "Mouse ScrollWheel" only for the next frame).</summary>
-		public static void HostAxis(string name, float value)
-		{
-			s_Axes[name] = value;
-		}
-
-		/// <summary>End of frame: touch phases move on, this frame's key downs and ups are cleared.</summary>
+		/// <summary>End of frame: touch phases move on, this frame's key downs are cleared and released keys let go.</summary>
 		internal static void EndFrame()
 		{
 			s_Fingers.RemoveAll(f => f.Touch.m_Phase == TouchPhase.Ended || f.Touch.m_Phase == TouchPhase.Canceled);
@@ -245,14 +227,11 @@ namespace UnityEngine
 				s_MousePosition = s_Fingers[0].Touch.m_Position;
 			}
 			s_Down.Clear();
-			s_Up.Clear();
 			foreach (KeyCode key in s_PendingUp)
 			{
 				s_Held.Remove(key);
-				s_Up.Add(key);
 			}
 			s_PendingUp.Clear();
-			s_Axes.Remove("Mouse ScrollWheel");
 		}
 
 		/// <summary>Forgets all input (scene reset).</summary>
@@ -261,9 +240,7 @@ namespace UnityEngine
 			s_Fingers.Clear();
 			s_Held.Clear();
 			s_Down.Clear();
-			s_Up.Clear();
 			s_PendingUp.Clear();
-			s_Axes.Clear();
 			s_MousePosition = Vector3.zero;
 			HostAcceleration = new Vector3(0f, 0f, -1f);
 			TouchScreenKeyboard.Reset();

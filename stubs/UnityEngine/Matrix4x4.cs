@@ -58,8 +58,6 @@ namespace UnityEngine
 			}
 		}
 
-		public Vector4 GetRow(int i) { return new Vector4(this[i, 0], this[i, 1], this[i, 2], this[i, 3]); }
-		public Vector4 GetColumn(int i) { return new Vector4(this[0, i], this[1, i], this[2, i], this[3, i]); }
 
 		public void SetRow(int i, Vector4 v)
 		{
@@ -165,20 +163,6 @@ namespace UnityEngine
 				lhs.m10 * v.x + lhs.m11 * v.y + lhs.m12 * v.z + lhs.m13 * v.w,
 				lhs.m20 * v.x + lhs.m21 * v.y + lhs.m22 * v.z + lhs.m23 * v.w,
 				lhs.m30 * v.x + lhs.m31 * v.y + lhs.m32 * v.z + lhs.m33 * v.w);
-		}
-
-		/// <summary>Transforms a point, with the projective divide by w.</summary>
-		public Vector3 MultiplyPoint(Vector3 v)
-		{
-			Vector4 r = this * new Vector4(v.x, v.y, v.z, 1f);
-			return new Vector3(r.x / r.w, r.y / r.w, r.z / r.w);
-		}
-
-		/// <summary>Transforms a point by an affine matrix (the last row is ignored).</summary>
-		public Vector3 MultiplyPoint3x4(Vector3 v)
-		{
-			Vector4 r = this * new Vector4(v.x, v.y, v.z, 1f);
-			return new Vector3(r.x, r.y, r.z);
 		}
 
 		/// <summary>Transforms a direction (no translation).</summary>

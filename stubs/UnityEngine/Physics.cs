@@ -26,7 +26,6 @@ namespace UnityEngine
 		private float m_AngularDrag = 0.05f;
 		private float m_Mass = 1f;
 		private bool m_IsKinematic;
-		private bool m_UseGravity = true;
 		private Vector3 m_CenterOfMass;
 		private Vector3 m_PendingVelocity;
 		private bool m_HasMovePosition;
@@ -44,8 +43,6 @@ namespace UnityEngine
 		public float angularDrag { get { return m_AngularDrag; } set { m_AngularDrag = value; } }
 		public float mass { get { return m_Mass; } set { m_Mass = value; } }
 		public bool isKinematic { get { return m_IsKinematic; } set { m_IsKinematic = value; } }
-		/// <summary>Kept only: the stand-in applies no gravity (the game sails on flat water).</summary>
-		public bool useGravity { get { return m_UseGravity; } set { m_UseGravity = value; } }
 		public Vector3 centerOfMass { get { return m_CenterOfMass; } set { m_CenterOfMass = value; } }
 		/// <summary>The transform's world position.</summary>
 		public Vector3 position { get { return transform.position; } set { transform.position = value; } }

@@ -266,10 +266,6 @@ namespace UnityEngine
 		{
 		}
 
-		public void RecalculateNormals()
-		{
-		}
-
 		private static T[] Copy<T>(T[] a)
 		{
 			return a != null ? (T[])a.Clone() : new T[0];

@@ -72,13 +72,6 @@ namespace UnityEngine
 			return new Vector3(lhs.y * rhs.z - lhs.z * rhs.y, lhs.z * rhs.x - lhs.x * rhs.z, lhs.x * rhs.y - lhs.y * rhs.x);
 		}
 
-		/// <summary>The part of vector along onNormal.</summary>
-		public static Vector3 Project(Vector3 vector, Vector3 onNormal)
-		{
-			float fSqr = Dot(onNormal, onNormal);
-			return fSqr < float.Epsilon ? zero : onNormal * (Dot(vector, onNormal) / fSqr);
-		}
-
 		/// <summary>Component-wise product.</summary>
 		public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
 		public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
