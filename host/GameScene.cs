@@ -86,8 +86,15 @@ namespace Host
 			}
 
 			gui.PanelGame = Panel(guiCam);
-			gui.DialogInGame = Dialog("InGame", 7.2f, 4.9f, 2.5f, 1.2f, false, "ButtonPause", "II", 0, 0);
 			gui.DialogPause = PauseDialog();
+			Dialogs(gui, "Get ready...", "Steer with the wheel, trim the sail with the slider.");
+			Scenery.AddToGame(loop, gui, guiCam);
+		}
+
+		/// <summary>The dialogs of the race and the flight, all but the pause menu; the countdown's and the help's texts differ.</summary>
+		internal static void Dialogs(GUISailboat gui, string countdown, string help)
+		{
+			gui.DialogInGame = Dialog("InGame", 7.2f, 4.9f, 2.5f, 1.2f, false, "ButtonPause", "II", 0, 0);
 			gui.DialogTapToBegin = Dialog("TapToBegin", 0, 0, 17, 11, false, "ButtonStart", "Tap to begin", 3.5f, -4.5f, "ButtonExit", "Exit", -3.5f, -4.5f);
 			Labels(gui.DialogTapToBegin, "TextMode", "{0}", "TextLevel", "{0}", "TextGold", "Gold: {0}", "TextSilver", "Silver: {0}",
 				"TextBronze", "Bronze: {0}", "TextBestTime", "Best time: {0}");
@@ -96,10 +103,10 @@ namespace Host
 			gui.DialogAccept = Dialog("Accept", 0, 0, 17, 11, false, "YesButton", "Yes", 3.5f, -4.5f, "NoButton", "No", -3.5f, -4.5f);
 			gui.DialogLevelFinished = FinishedDialog();
 			gui.DialogCountdown = Dialog("Countdown", 0, 2, 6, 2, false);
-			Label(gui.DialogCountdown.transform, "Text", "Get ready...", 0, 0);
+			Label(gui.DialogCountdown.transform, "Text", countdown, 0, 0);
 			gui.DialogHelp = Dialog("Help", 0, 0, 17, 11, false, "ButtonOK", "OK", 0, -4.5f);
 			Common.Mesh(Common.Obj("SpriteHelp", gui.DialogHelp.transform, 0, 0.5f, -0.1f));
-			Label(gui.DialogHelp.transform, "Text", "Steer with the wheel, trim the sail with the slider.", 0, 4);
+			Label(gui.DialogHelp.transform, "Text", help, 0, 4);
 			gui.DialogNextPlayerLevel = SkillDialog();
 			gui.DialogRanking = Dialog("Ranking", 0, 0, 17, 11, false, "ButtonOK", "OK", 0, -4.5f);
 			Labels(gui.DialogRanking, "StageName", "{0}");
@@ -111,7 +118,6 @@ namespace Host
 			gui.DialogMiniMap = Dialog("MiniMap", 0, 0, 17, 11, false, "ButtonOK", "OK", 0, -4.5f);
 			Labels(gui.DialogMiniMap, "TextMode", "{0}", "TextLevel", "{0}", "Laps", "Laps: {0}");
 			Common.Mesh(Common.Obj("MiniMap", gui.DialogMiniMap.transform, 0, -1, -0.1f));
-			Scenery.AddToGame(loop, gui, guiCam);
 		}
 
 		/// <summary>The map: the water (and the scenery of Scenery.AddToMap).</summary>
@@ -370,7 +376,7 @@ namespace Host
 		}
 
 		/// <summary>Adds a script the game keeps internal (a class without "public") and sets its fields by name.</summary>
-		static T Script<T>(GameObject go, string type, params object[] fields) where T : Component
+		internal static T Script<T>(GameObject go, string type, params object[] fields) where T : Component
 		{
 			Component c = go.AddComponent(typeof(SailboatBoat).Assembly.GetType(type));
 			for (int i = 0; i < fields.Length; i += 2)
@@ -423,7 +429,7 @@ namespace Host
 				"DownArrow", Label(slider.transform, "DownArrow", "v trim", 0, -1).gameObject);
 		}
 
-		static SailboatWindController Wind(string name)
+		internal static SailboatWindController Wind(string name)
 		{
 			SailboatWindController wind = Prefab<SailboatWindController>(name);
 			wind.CtrlWind = Label(wind.transform, "Wind", "wind ->", 0, 4.8f).transform;
@@ -490,14 +496,14 @@ namespace Host
 		}
 
 		/// <summary>The time attack panel: clock, the medal the time would earn and the gap to the ghost.</summary>
-		static SailboatGamePanel TimeAttackPanel()
+		internal static SailboatGamePanel TimeAttackPanel()
 		{
 			GameObject go = Engine.CreatePrefab("PanelTimeAttack");
 			return GamePanel(go, "SailboatGamePanelTimeAttack", "SpriteMedal", Medal(go.transform),
 				"GhostTime", Label(go.transform, "GhostTime", "", -6.5f, 4.2f));
 		}
 
-		static SailboatCheckpointNotify Checkpoints(string name, bool always)
+		internal static SailboatCheckpointNotify Checkpoints(string name, bool always)
 		{
 			SailboatCheckpointNotify notify = Prefab<SailboatCheckpointNotify>(name);
 			notify.AlwaysVisible = always;

@@ -89,7 +89,7 @@ namespace Sailboat.Tests
 		{
 			GameRun g = Game(0, 0, Scene.Flight);
 			string[] turn = { "tilt 0 -0.5 -0.87", "wait 3.6", "tilt 0 0 -1", "wait 5.7" };
-			g.Do("tap MiniMap/ButtonOK", "wait 1", "tap TapToBegin/ButtonStart", "wait 9.3").Do(turn).Do(turn).Do(turn).Do("wait 5");
+			g.Do("tap GUI/MiniMap/ButtonOK", "wait 1", "tap GUI/TapToBegin/ButtonStart", "wait 8.8").Do(turn).Do(turn).Do(turn).Do("wait 5");
 			SailboatLevelInfo info = GlobalGameData.Get().LevelInfo;
 			Assert.Equal(new[] { "Social: score id.SCPro.Bonus1 " + info.Score, "Social: score id.SCPro.Rank.XP " + SailboatPrefs.PlayerXP,
 				"Social: score id.SCPro.Rank.Global " + SailboatLevelsSettings.Instance.Score }, Social.Reported.Take(3));

@@ -9,7 +9,7 @@ namespace Sailboat.Tests
 	public class FlightTests
 	{
 		/// <summary>Through the briefing to just after the take-off (the plane flies north at x=0, z=-155).</summary>
-		static readonly string[] Begin = { "tap MiniMap/ButtonOK", "wait 1", "tap TapToBegin/ButtonStart", "wait 3.6" };
+		static readonly string[] Begin = { "tap GUI/MiniMap/ButtonOK", "wait 1", "tap GUI/TapToBegin/ButtonStart", "wait 3.1" };
 
 		/// <summary>A right turn of 180 degrees (1 degree a frame), then straight on.</summary>
 		static readonly string[] UTurn = { "tilt 0 -0.5 -0.87", "wait 3.6", "tilt 0 0 -1" };
@@ -44,12 +44,12 @@ namespace Sailboat.Tests
 				"wait 1", "tap HireSailor/NoButton", "wait 1.5", "tap Level/#ScrollPane/Buttons/Level5", "wait 3");
 			SailboatLevelInfo info = GlobalGameData.Get().LevelInfo;
 			Assert.Equal(SailboatRaceType.Plane, info.RaceType);
-			Assert.Equal("Laps: 2", g.Text("MiniMap/Laps"));
+			Assert.Equal("Laps: 2", g.Text("GUI/MiniMap/Laps"));
 			Assert.Equal(new Vector3(0, 0, -250), Plane.transform.position);
-			g.Do("tap MiniMap/ButtonOK", "wait 1");
-			Assert.Equal("Gold: " + GlobalGameData.FormatTime(info.TimeGold), g.Text("TapToBegin/TextGold"));
-			g.Do("tap TapToBegin/ButtonStart", "wait 1.5");
-			Assert.True(g.Shown("Countdown") && g.Shown("InGame/ButtonPause"));
+			g.Do("tap GUI/MiniMap/ButtonOK", "wait 1");
+			Assert.Equal("Gold: " + GlobalGameData.FormatTime(info.TimeGold), g.Text("GUI/TapToBegin/TextGold"));
+			g.Do("tap GUI/TapToBegin/ButtonStart", "wait 1.5");
+			Assert.True(g.Shown("GUI/Countdown") && g.Shown("GUI/InGame/ButtonPause"));
 			Assert.False(Plane.PhysicsEnabled);
 			Assert.True(Plane.transform.position.y > 1);
 			Assert.Null(Find<SailboatPlaneController>());
@@ -58,7 +58,7 @@ namespace Sailboat.Tests
 			Assert.Equal(Plane.Speed, Plane.CurrentSpeed);
 			Assert.Equal(0, Plane.Roll, 3);
 			Assert.NotNull(Find<SailboatPlaneController>());
-			Assert.False(g.Shown("Countdown"));
+			Assert.False(g.Shown("GUI/Countdown"));
 		}
 
 		[Fact]
@@ -94,17 +94,17 @@ namespace Sailboat.Tests
 			Assert.Equal(Medal.Gold, info.GetMedal(score));
 			Assert.Equal(score, SailboatPrefs.Times[info.Mode, info]);
 			Assert.Equal(info.XPForGold, SailboatPrefs.PlayerXP);
-			Assert.Equal("Your time: " + GlobalGameData.FormatTime(score), g.Text("LevelFinished/TextYourTime"));
-			Assert.Same(GlobalGameData.Get().MaterialMedalGold, Player.Find("LevelFinished/SpriteMedal").renderer.sharedMaterial);
+			Assert.Equal("Your time: " + GlobalGameData.FormatTime(score), g.Text("GUI/LevelFinished/TextYourTime"));
+			Assert.Same(GlobalGameData.Get().MaterialMedalGold, Player.Find("GUI/LevelFinished/SpriteMedal").renderer.sharedMaterial);
 			Assert.Equal(3, SailboatPrefs.SkillPoints);
-			string up = "tap NextPlayerLevel/Upgrade";
-			g.Do("tap LevelFinished/ButtonNextPlayerLevel", "wait 2", up + "Speed/ButtonAdd", up + "Speed/ButtonAdd", up + "Speed/ButtonSub",
+			string up = "tap GUI/NextPlayerLevel/Upgrade";
+			g.Do("tap GUI/LevelFinished/ButtonNextPlayerLevel", "wait 2", up + "Speed/ButtonAdd", up + "Speed/ButtonAdd", up + "Speed/ButtonSub",
 				up + "Agility/ButtonAdd", up + "Agility/ButtonAdd");
-			Assert.Equal("Points left: 0/3", g.Text("NextPlayerLevel/TextPointsLeft"));
-			g.Do("tap NextPlayerLevel/ButtonClose", "wait 2");
+			Assert.Equal("Points left: 0/3", g.Text("GUI/NextPlayerLevel/TextPointsLeft"));
+			g.Do("tap GUI/NextPlayerLevel/ButtonClose", "wait 2");
 			Assert.Equal(1, SailboatPrefs.Skills[Skill.Speed]);
 			Assert.Equal(2, SailboatPrefs.Skills[Skill.Agility]);
-			g.Do("tap LevelFinished/ButtonExit", "wait 3");
+			g.Do("tap GUI/LevelFinished/ButtonExit", "wait 3");
 			Assert.Equal(Scene.Menu, SailboatPrefs.Scene);
 			Assert.NotNull(Find<MainMenuCameraScript>());
 		}
@@ -136,24 +136,24 @@ namespace Sailboat.Tests
 		[Fact]
 		public void Job5_PauseThenResumeRestartAndExit()
 		{
-			GameRun g = Flight(Begin).Do("tap InGame/ButtonPause");
+			GameRun g = Flight(Begin).Do("tap GUI/InGame/ButtonPause");
 			Plane p = Plane;
 			Vector3 at = p.transform.position;
 			Assert.Equal(0, Time.timeScale);
 			Assert.True(SoundManager.Instance.Pause);
-			g.Do("wait 1", "tap Pause/MiniMapON");
+			g.Do("wait 1", "tap GUI/Pause/MiniMapON");
 			Assert.Equal(at, p.transform.position);
 			Assert.False(SailboatPrefs.ShowMiniMap);
-			Assert.True(g.Shown("Pause/MiniMapOFF"));
-			g.Do("tap Pause/ButtonResume", "wait 0.5");
+			Assert.True(g.Shown("GUI/Pause/MiniMapOFF"));
+			g.Do("tap GUI/Pause/ButtonResume", "wait 0.5");
 			Assert.Equal(1, Time.timeScale);
-			Assert.False(g.Shown("Pause"));
+			Assert.False(g.Shown("GUI/Pause"));
 			Assert.NotEqual(at, p.transform.position);
 			Assert.True(Find<SailboatPlaneController>().enabled);
-			g.Do("tap InGame/ButtonPause", "tap Pause/ButtonRestart", "wait 3");
+			g.Do("tap GUI/InGame/ButtonPause", "tap GUI/Pause/ButtonRestart", "wait 3");
 			Assert.Equal(1, SailboatPrefs.RepeatCount);
-			Assert.True(g.Shown("TapToBegin") && !g.Shown("MiniMap"));
-			g.Do("tap TapToBegin/ButtonStart", "wait 3.6", "tap InGame/ButtonPause", "tap Pause/ButtonExit", "wait 3");
+			Assert.True(g.Shown("GUI/TapToBegin") && !g.Shown("GUI/MiniMap"));
+			g.Do("tap GUI/TapToBegin/ButtonStart", "wait 3.6", "tap GUI/InGame/ButtonPause", "tap GUI/Pause/ButtonExit", "wait 3");
 			Assert.Equal(Scene.Menu, SailboatPrefs.Scene);
 			Assert.NotNull(Find<MainMenuCameraScript>());
 		}
