@@ -1,5 +1,5 @@
 // The flight scene "SailboatRacing_flight_PRO" and its air map "Lake_AIR" (flight-and-visuals.md J1-J15):
-// MainLoopFlight wired to its plane, the chase camera, the GUI with its dialogs and game panel, the explosion.
+// MainLoopFlight wired to its plane and its pontoons, the chase camera, the GUI with its dialogs and game panel, the explosion.
 using System;
 using UnityEngine;
 
@@ -34,9 +34,10 @@ namespace Host
 			Plane plane = go.AddComponent<Plane>();
 			plane.MeshNode = Common.Mesh(Common.Obj("Mesh", go.transform)).transform;
 			Common.Text(plane.MeshNode, "Label", "").gameObject.AddComponent<PlaneLabel>().Plane = plane;
-			plane.WaterTrails = Emitters(go, "Trail");
-			plane.SplashEmitters = Emitters(go, "Splash");
-			plane.TakingOffEmitters = Emitters(go, "TakingOff");
+			PlanePontoon[] pontoons = { Pontoon(go, "PontoonLeft", -2), Pontoon(go, "PontoonRight", 2) };
+			plane.WaterTrails = Array.ConvertAll(pontoons, p => p.Trail);
+			plane.SplashEmitters = Array.ConvertAll(pontoons, p => p.Landing);
+			plane.TakingOffEmitters = Array.ConvertAll(pontoons, p => p.TakingOff);
 			plane.EngineSound = go.AddComponent<ManagedSound>();
 			plane.EngineSound.SampleName = "Engine";
 
@@ -71,14 +72,18 @@ namespace Host
 			Scenery.AddToFlight(loop);
 		}
 
-		/// <summary>The air map: the water (tag "Water") and a rock (tag "LevelColliders") to crash into.</summary>
+		/// <summary>The air map: the water (tag "Water"), the pontoons' WaterPane, and a rock (tag "LevelColliders") to crash into.</summary>
 		[SceneBuilder("Lake_AIR")]
 		public static void BuildMap()
 		{
 			GameObject water = Common.Obj("Water", null, 0, -1, 0);
 			water.tag = "Water";
-			Trigger(water, 2000, 2, 2000);
+			BoxCollider pane = Trigger(water, 2000, 2, 2000);
 			Common.Mesh(water);
+			foreach (PlanePontoon pontoon in GameObject.FindObjectsOfType(typeof(PlanePontoon)))
+			{
+				pontoon.WaterPane = pane;
+			}
 			GameObject rock = Common.Obj("Rock", null, -120, 0, -20);
 			rock.tag = "LevelColliders";
 			Trigger(rock, 40, 300, 40);
@@ -94,9 +99,16 @@ namespace Host
 			return box;
 		}
 
-		static ParticleEmitter[] Emitters(GameObject plane, string name)
+		/// <summary>A pontoon under the plane, a trigger box with its emitters, which the plane bursts too; the map gives it the water.</summary>
+		static PlanePontoon Pontoon(GameObject plane, string name, float x)
 		{
-			return new[] { Common.Obj(name, plane.transform).AddComponent<ParticleEmitter>() };
+			GameObject go = Common.Obj(name, plane.transform, x, -1, 0);
+			Trigger(go, 1, 1, 6);
+			PlanePontoon pontoon = go.AddComponent<PlanePontoon>();
+			pontoon.Landing = Common.Obj("Landing", go.transform).AddComponent<ParticleEmitter>();
+			pontoon.Trail = Common.Obj("Trail", go.transform).AddComponent<ParticleEmitter>();
+			pontoon.TakingOff = Common.Obj("TakingOff", go.transform).AddComponent<ParticleEmitter>();
+			return pontoon;
 		}
 
 		/// <summary>The wreck: a ParticleKiller with a rigidbody and a trigger sphere.</summary>

@@ -56,6 +56,7 @@ namespace Sailboat.Tests
 			g.Do("wait 3.5");
 			Assert.True(Plane.PhysicsEnabled);
 			Assert.Equal(Plane.Speed, Plane.CurrentSpeed);
+			Assert.Equal(100, Find<PlanePontoon>().TakingOff.particleCount); // the plane's take-off burst and the pontoon's
 			Assert.Equal(0, Plane.Roll, 3);
 			Assert.NotNull(Find<SailboatPlaneController>());
 			Assert.False(g.Shown("GUI/Countdown"));
