@@ -1,4 +1,4 @@
-// The flight level prefab "Bonus" (flight-and-visuals.md J1, J5): its checkpoint gates in order and
+// The flight level prefab "Bonus" (flight-and-visuals.md J1, J5): its star gates in order and
 // its "#Path", whose first node is the plane's start on the water.
 using UnityEngine;
 
@@ -21,10 +21,12 @@ namespace Host
 			level._MiniMapPath = level._SkyBoxPath = level._VignettePath = "";
 			level.TextOnWater = Engine.CreatePrefab("TextOnWater");
 			Common.Text(level.TextOnWater.transform, "Text", "", 0, 20, 0);
-			Gate(root, "Start", 0, -150);
-			Gate(root, "Gate1", 0, 0);
-			Gate(root, "Gate2", 0, 150);
-			Gate(root, "Finish", 0, -140);
+			GameObject collected = Engine.CreatePrefab("StarCollected");
+			Common.Mesh(collected);
+			Gate(root, "Start", 0, -150, collected);
+			Gate(root, "Gate1", 0, 0, collected);
+			Gate(root, "Gate2", 0, 150, collected);
+			Gate(root, "Finish", 0, -140, collected);
 			GameObject path = Common.Obj("#Path", root.transform);
 			foreach (float z in new float[] { -250, -150, 0, 150 })
 			{
@@ -34,15 +36,15 @@ namespace Host
 			return root;
 		}
 
-		/// <summary>A buoy with its checkpoint: a trigger gate 400 wide, 200 high and 10 deep across z.</summary>
-		static void Gate(GameObject root, string name, float x, float z)
+		/// <summary>A buoy with its star: a trigger gate 400 wide, 200 high and 10 deep across z, which the collected prefab replaces.</summary>
+		static void Gate(GameObject root, string name, float x, float z, GameObject collected)
 		{
 			GameObject buoy = Common.Obj(name, root.transform, x, 0, z);
 			buoy.AddComponent<SailboatBouy>();
 			Common.Mesh(Common.Obj("#Mesh", buoy.transform));
 			GameObject gate = Common.Obj("Checkpoint", buoy.transform);
 			FlightScene.Trigger(gate, 400, 200, 10);
-			gate.AddComponent<SailboatBouyCheckpoint>().DontPulse = true;
+			GameScene.Script<SailboatBouyCheckpoint>(gate, "StarCheckpoint", "DontPulse", true, "CollectedPrefab", collected);
 		}
 	}
 }

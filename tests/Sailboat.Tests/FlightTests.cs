@@ -89,6 +89,7 @@ namespace Sailboat.Tests
 			Assert.Contains(Object.FindObjectsOfType(typeof(TextMesh)), t => ((TextMesh)t).text.StartsWith("LAP: 2/2"));
 			g.Do(UTurn).Do("wait 5.7").Do(UTurn).Do("wait 6");
 			Assert.True(level.IsFinished);
+			Assert.Equal(Vector3.zero, Player.Find("StarCollected(Clone)").transform.position); // Gate1's star, collected in the last lap
 			g.Do("wait 4");
 			float score = level.FinishTime - level.StartTime;
 			SailboatLevelInfo info = GlobalGameData.Get().LevelInfo;
