@@ -36,14 +36,14 @@ namespace Host
 			return root;
 		}
 
-		/// <summary>A buoy with its star: a trigger gate 400 wide, 200 high and 10 deep across z, which the collected prefab replaces.</summary>
+		/// <summary>A buoy with its star: a trigger gate 400 wide, 200 high and 10 deep across z, clear of the water volume under the surface, which the collected prefab replaces.</summary>
 		static void Gate(GameObject root, string name, float x, float z, GameObject collected)
 		{
 			GameObject buoy = Common.Obj(name, root.transform, x, 0, z);
 			buoy.AddComponent<SailboatBouy>();
 			Common.Mesh(Common.Obj("#Mesh", buoy.transform));
 			GameObject gate = Common.Obj("Checkpoint", buoy.transform);
-			FlightScene.Trigger(gate, 400, 200, 10);
+			FlightScene.Trigger(gate, 400, 200, 10).center = new Vector3(0, 101, 0);
 			GameScene.Script<SailboatBouyCheckpoint>(gate, "StarCheckpoint", "DontPulse", true, "CollectedPrefab", collected);
 		}
 	}
