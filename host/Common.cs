@@ -17,7 +17,7 @@ namespace Host
 
 		/// <summary>AudioSource children of the SoundManager; ManagedSound.SampleName must be one of these.</summary>
 		public static readonly List<string> SoundNames = new List<string> { "MenuMusic", "Click", "Scroll", "SailFree", "SailFull",
-			"Slide", "ScooterThrottle", "Engine", "Applause", "Perfect", "Checkpoint", "Splash", "Crash" };
+			"Slide", "ScooterThrottle", "Engine", "Perfect", "Checkpoint" };
 
 		/// <summary>Builds GlobalGameData, levels, boats, level loader (with its prefabs unless the scene plays no level), SoundManager and captain texts.</summary>
 		public static void Build(bool levelPrefabs = true)
@@ -106,7 +106,7 @@ namespace Host
 			Level(m, "PRO Stage 3", SailboatRaceType.Sailboat, 1, 0, 2);
 			Level(m, "PRO Stage 4", SailboatRaceType.Speedboat, 2, 300, 0);
 			Level(m, "Bonus", SailboatRaceType.Plane, 0, 0, 1);
-			m = settings.Steerman = Mode(settings, "Steerman", GameMode.Steerman, 0);
+			m = settings.Steerman = Mode(settings, "Steerman", GameMode.Steerman, 3);
 			m.SteerEnabled = m.FallowPathEnabled = true;
 			Level(m, "PRO Stage 5", SailboatRaceType.Sailboat, 2, 0, 0);
 			Level(m, "PRO Stage 6", SailboatRaceType.Sailboat, 0, 0, 0);

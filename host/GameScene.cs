@@ -1,6 +1,7 @@
 // The race scene "SailboatRacing_game_PRO" (race.md J1-J12) and the map scene "Lake": the main camera
-// with MainLoop, the GUI camera with GUISailboat's dialogs and the control panel with its controller
-// prefabs, the player's boat, the opponents' boat slots and the ghost; blank placeholder art.
+// with MainLoop, the GUI camera with GUISailboat's dialogs, the arrow to the next buoy and the control panel
+// with its controller prefabs, the player's boat (with the ramming achievement), the opponents' boat slots
+// and the ghost; blank placeholder art.
 using System.Reflection;
 using UnityEngine;
 
@@ -50,6 +51,7 @@ namespace Host
 			GUISailboat gui = s_Gui.gameObject.AddComponent<GUISailboat>();
 
 			Boat boat = PlayerBoat();
+			boat.gameObject.AddComponent<BanditAchievement>();
 			Transform opponents = Common.Obj("Opponents").transform;
 			for (int i = 1; i <= 3; i++)
 			{
@@ -111,6 +113,11 @@ namespace Host
 			gui.DialogMiniMap = Dialog("MiniMap", 0, 0, 17, 11, false, "ButtonOK", "OK", 0, -4.5f);
 			Labels(gui.DialogMiniMap, "TextMode", "{0}", "TextLevel", "{0}", "Laps", "Laps: {0}");
 			Common.Mesh(Common.Obj("MiniMap", gui.DialogMiniMap.transform, 0, -1, -0.1f));
+			GameObject arrow = Common.Obj("DirectionArrow", s_Gui, 0, 3.5f, 0);
+			GUISailboatDirectionNotifier notifier = arrow.AddComponent<GUISailboatDirectionNotifier>();
+			notifier.Renderer = Common.Mesh(arrow);
+			Common.Anim(arrow, GUICtrlAnim.FinishedAction.Disable);
+			notifier.Width = notifier.Height = 1.5f;
 			Scenery.AddToGame(loop, gui, guiCam);
 		}
 
@@ -370,7 +377,7 @@ namespace Host
 		}
 
 		/// <summary>Adds a script the game keeps internal (a class without "public") and sets its fields by name.</summary>
-		static T Script<T>(GameObject go, string type, params object[] fields) where T : Component
+		internal static T Script<T>(GameObject go, string type, params object[] fields) where T : Component
 		{
 			Component c = go.AddComponent(typeof(SailboatBoat).Assembly.GetType(type));
 			for (int i = 0; i < fields.Length; i += 2)
@@ -380,13 +387,14 @@ namespace Host
 			return (T)c;
 		}
 
-		/// <summary>The steering wheel (bottom left); drag its "Rim" sideways to turn it.</summary>
+		/// <summary>The steering wheel (bottom left) with its turning sound; drag its "Rim" sideways to turn it.</summary>
 		static GUICtrlRotate Wheel(Transform parent, float returnSpeed)
 		{
 			TextMesh wheel = Label(parent, "Wheel", "(+)", -6, -3.3f);
 			Common.Box(wheel.gameObject, 3.4f, 3.4f);
 			Common.Text(wheel.transform, "Rim", "o", 0, 1.5f, -0.1f);
 			GUICtrlRotate ctrl = wheel.gameObject.AddComponent<GUICtrlRotate>();
+			wheel.gameObject.AddComponent<ManagedSound>().SampleName = "Scroll";
 			ctrl.MinAngle = -120;
 			ctrl.MaxAngle = 120;
 			ctrl.ReturnSpeed = returnSpeed;

@@ -53,7 +53,8 @@ namespace Host
 			menu._NewsExclamation.SetActive(false);
 			Common.Text(main.transform, "ExpInfo", "", 0, -4.5f, -0.2f).gameObject.AddComponent<MenuExpInfo>()._MainLogic = menu;
 
-			// Mode panel; the order of CustomButtons is what the game's first-run gating indexes.
+			// Mode panel; the order of CustomButtons is what the game's first-run gating indexes. Steerman comes last:
+			// while it is locked the game takes it out of the array, which then shifts none of the indexed buttons.
 			GUIDialog3DScript mode = menu.ModeDialog = Dialog("Mode", 40, "Back");
 			Transform pane = Common.Obj("#ScrollPane", mode.transform).transform;
 			Collider helpButton = Button(pane, "ButtonHelp", "?", 4, 3);
@@ -68,8 +69,8 @@ namespace Host
 			menu.ButtonBoatSelector = ModeButton(pane, "ButtonBoatSelector", 0, -1.5f);
 			menu.ButtonYachtman.transform.FindChild("#Unavailable").gameObject.SetActive(false);
 			menu.ButtonBoatSelector.transform.FindChild("#Unavailable").gameObject.SetActive(false);
-			mode.CustomButtons = new[] { helpButton, menu.ButtonTraining, menu.ButtonCaptain, menu.ButtonSteerman,
-				menu.ButtonAutoSail, menu.ButtonYachtman, menu.ButtonBoatSelector };
+			mode.CustomButtons = new[] { helpButton, menu.ButtonTraining, menu.ButtonCaptain, menu.ButtonAutoSail,
+				menu.ButtonBoatSelector, menu.ButtonYachtman, menu.ButtonSteerman };
 
 			// The hire-a-sailor popup, in front of the mode panel.
 			GUIDialog3DScript hire = menu.HireSailorDialog = Dialog("HireSailor", 40, "No thanks");
@@ -93,6 +94,7 @@ namespace Host
 			{
 				level.CustomButtons[i] = LevelButton(buttons, "Level" + (i + 1), -1.1f * i);
 			}
+			ScrollSound(level);
 			Animation anim = Common.Obj("#Animation", level.transform).AddComponent<Animation>();
 			anim.clip = Common.Clip(0.5f);
 			anim.AddClip(anim.clip, "show");
@@ -108,6 +110,7 @@ namespace Host
 			{
 				boats.CustomButtons[2 + i] = BoatPage(pages, i);
 			}
+			ScrollSound(boats);
 
 			// Help panel: pages in "#ScrollPane".
 			GUIDialog3DScript help = menu.HelpDialog = Dialog("Help", -40, "Back");
@@ -119,6 +122,7 @@ namespace Host
 			}
 			PageScroll(help, helpPages, helpTexts.Length);
 			help.CustomButtons = new[] { Button(help.transform, "ButtonPrev", "<", -7, 0), Button(help.transform, "ButtonNext", ">", 7, 0) };
+			ScrollSound(help);
 
 			// Credits panel: lines scrolled upwards by the game.
 			GUIDialog3DScript about = menu.AboutDialog = Dialog("About", -80, "Back");
@@ -132,6 +136,7 @@ namespace Host
 			creditScroll.Target = credits;
 			creditScroll.Collider = about.collider;
 			creditScroll.MaxScroll = 12;
+			ScrollSound(about);
 
 			// News panel with the banner that IDNews fills from the news files.
 			menu.NewsDialog = Dialog("News", -120, "Back");
@@ -174,6 +179,19 @@ namespace Host
 				Button(go.transform, "NoButton", back, -6, -4);
 			}
 			return dialog;
+		}
+
+		/// <summary>A scrolling panel's sound is its scroll's (the scroll and the panel's click both take the panel's own), so its buttons click with their own.</summary>
+		static void ScrollSound(GUIDialog3DScript dialog)
+		{
+			dialog.GetComponent<ManagedSound>().SampleName = "Scroll";
+			foreach (Collider button in dialog.GetComponentsInChildren<Collider>())
+			{
+				if (button != dialog.collider)
+				{
+					button.gameObject.AddComponent<ManagedSound>().SampleName = "Click";
+				}
+			}
 		}
 
 		static Collider Button(Transform parent, string name, string label, float x, float y)

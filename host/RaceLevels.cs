@@ -22,11 +22,22 @@ namespace Host
 			return level;
 		}
 
-		/// <summary>A time attack, as long as the untrimmed sail takes silver (about 55 s) and a trimmed one gold; the tourist's palm island lies west of the course.</summary>
+		/// <summary>
+		/// A time attack in the rain, as long as the untrimmed sail takes silver (about 55 s) and a trimmed one gold; the tourist's
+		/// palm island lies west of the course. Its mini-map, sky and vignette art are blank placeholders in Resources.
+		/// </summary>
 		[LevelPrefab("PRO Stage 2")]
 		static GameObject Captain2()
 		{
 			GameObject level = Straight("PRO Stage 2", 0, 380, 0);
+			SailboatLevel rainy = level.GetComponent<SailboatLevel>();
+			rainy.IsRain = true;
+			rainy._MiniMapPath = "MiniMaps/PRO Stage 2";
+			rainy._SkyBoxPath = "SkyBoxes/Rain";
+			rainy._VignettePath = "Vignettes/Rain";
+			Resources.Add(rainy._MiniMapPath, Scenery.Tex("MiniMap"));
+			Resources.Add(rainy._SkyBoxPath, Common.Mat("SkyRain"));
+			Resources.Add(rainy._VignettePath, Scenery.Tex("Vignette"));
 			GameObject island = Common.Obj("PalmIsland", level.transform, -20, 0, 90);
 			island.tag = "TouristCollider";
 			island.AddComponent<BoxCollider>().size = new Vector3(30, 4, 6);
@@ -118,18 +129,38 @@ namespace Host
 			return go;
 		}
 
-		/// <summary>A buoy with its checkpoint (a castaway to rescue when castaway): a trigger box width wide across the course, 4 deep, starting disabled.</summary>
+		/// <summary>
+		/// A buoy with its checkpoint (a castaway to rescue when castaway): a trigger box width wide across the course, 4 deep,
+		/// starting disabled, that whistles when passed. "Start" and "Finish" are start and finish buoys: the level keeps their
+		/// width and their Awake makes the checkpoint from its prefab.
+		/// </summary>
 		internal static void Gate(GameObject level, string name, float x, float z, float yaw, float width, bool castaway = false)
 		{
 			GameObject bouy = Common.Obj(name, level.transform, x, 0, z);
 			bouy.transform.rotation = Quaternion.Euler(0, yaw, 0);
-			bouy.AddComponent<SailboatBouy>();
-			GameObject cp = Common.Obj("Checkpoint", bouy.transform);
-			cp.transform.localScale = new Vector3(width, 20, 4);
+			bool end = name == "Start" || name == "Finish";
+			GameObject cp = end ? Engine.CreatePrefab("Checkpoint") : Common.Obj("Checkpoint", bouy.transform);
+			cp.transform.localScale = new Vector3(end ? 1 : width, 20, 4);
 			cp.AddComponent<BoxCollider>().isTrigger = true;
+			cp.AddComponent<ManagedSound>().SampleName = "Checkpoint";
 			SailboatBouyCheckpoint checkpoint = castaway ? cp.AddComponent<SailboatBouyCastaway>() : cp.AddComponent<SailboatBouyCheckpoint>();
 			checkpoint.PulseSpeed = 1;
 			checkpoint.enabled = false;
+			if (!end)
+			{
+				bouy.AddComponent<SailboatBouy>();
+				return;
+			}
+			SailboatLevel sl = level.GetComponent<SailboatLevel>();
+			if (name == "Start")
+			{
+				sl.StartWidth = width;
+			}
+			else
+			{
+				sl.FinishWidth = width;
+			}
+			GameScene.Script<SailboatBouy>(bouy, "SailboatStartFinishBouy", "Prefab", cp, "IsFinish", name == "Finish");
 		}
 
 		/// <summary>An RNS path with nodes at the (x, z) pairs; the first node is the start, heading startAngle.</summary>

@@ -281,7 +281,7 @@ namespace Host
 			return sky;
 		}
 
-		static Texture2D Tex(string name)
+		internal static Texture2D Tex(string name)
 		{
 			Texture2D tex = new Texture2D(64, 64);
 			tex.name = name;

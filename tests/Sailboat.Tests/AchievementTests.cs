@@ -10,12 +10,16 @@ namespace Sailboat.Tests
 	{
 		const string Begin = "tap GUI/TapToBegin/ButtonStart", Mode = "tap Mode/#ScrollPane/Button";
 
-		/// <summary>A fresh game (with the saved XP and rescues of an earlier player) on the main menu.</summary>
-		static GameRun Game(int xp = 0, int rescued = 0, Scene scene = Scene.Menu)
+		/// <summary>A fresh game (with the saved XP, rescues and a gold on the first race, 3 stars, of an earlier player) on the main menu.</summary>
+		static GameRun Game(int xp = 0, int rescued = 0, Scene scene = Scene.Menu, bool gold = false)
 		{
 			GameRun g = new GameRun(null, false);
 			SailboatPrefs.PlayerXP = xp;
 			SailboatPrefs.CastawaysRescued = rescued;
+			if (gold)
+			{
+				PlayerPrefs.SetInt("Positions/Default/PRO Stage 1", 1);
+			}
 			SailboatPrefs.Scene = scene;
 			SailboatPrefs.Level = scene == Scene.Flight ? 4 : -1;
 			Social.Reported.Clear();
@@ -65,6 +69,24 @@ namespace Sailboat.Tests
 			g.Do(wheel + "-250 0 5", "wait 2");
 			Assert.Equal(new[] { Achievement("09") }, Social.Reported);
 			Assert.True(SailboatPrefs.TouristAchievementUnlocked);
+			// No ramming achievement in a time attack.
+			Assert.Null(Object.FindObjectOfType(typeof(BanditAchievement)));
+		}
+
+		[Fact]
+		public void RammingABoatHeadOnAtHighSpeedMakesABandit()
+		{
+			// The speedboat with the top speed skill is fast; an opponent turned back to meet it in its lane.
+			GameRun g = Game(300);
+			SailboatPrefs.Skills[Skill.Speed] = 10;
+			Race(g, "Captain", 4, "tap HireSailor/NoButton", "wait 1.5");
+			Transform boat = RaceTests.Boat.transform, other = Host.Player.Find("Opponents/Opponent2").transform;
+			Assert.True(RaceTests.Boat.IsHighSpeed);
+			Assert.False(SailboatPrefs.BanditAchievementUnlocked);
+			other.position = boat.position + boat.forward * 12;
+			other.rotation = boat.rotation * Quaternion.Euler(0, 180, 0);
+			g.Do("wait 1");
+			Assert.True(SailboatPrefs.BanditAchievementUnlocked);
 		}
 
 		[Fact]
@@ -79,7 +101,7 @@ namespace Sailboat.Tests
 		[Fact]
 		public void RescuedCastawaysAreCountedAndTheHundredthUnlocksSavior()
 		{
-			GameRun g = Race(Game(0, 99), "Steerman", 2).Do("wait 60");
+			GameRun g = Race(Game(0, 99, Scene.Menu, true), "Steerman", 2).Do("wait 60");
 			Assert.Equal(101, SailboatPrefs.CastawaysRescued);
 			Assert.Contains(Achievement("20"), Social.Reported);
 		}

@@ -53,14 +53,19 @@ namespace Sailboat.Tests
 			GameRun g = new GameRun().ToModes();
 			Assert.True(g.Shown(Modes + "ButtonTraining"));
 			Assert.False(g.Shown(Modes + "ButtonCaptain"));
-			Assert.False(g.Shown(Modes + "ButtonSteerman"));
+			// Steerman shows locked with the 3 stars it needs until a gold (3 stars) is won.
+			Assert.Equal("3", g.Text(Modes + "ButtonSteerman/#Unavailable/TextStars"));
 			g.Do("tap " + Modes + "ButtonTraining", "wait 1.5");
 			Assert.Equal(GameMode.Tutorial, SailboatPrefs.GameMode);
 			Assert.Equal("Tutorial_2", g.Text(Levels + "Level2/Name"));
 			g.Do("tap Level/NoButton", "wait 1.5", "tap " + Modes + "ButtonSteerman", "wait 1.5");
+			Assert.Equal(GameMode.Tutorial, SailboatPrefs.GameMode);
+			Assert.Equal("0/15", g.Text(Modes + "ButtonCaptain/#Available/TextStars"));
+			PlayerPrefs.SetInt("Positions/Default/PRO Stage 1", 1);
+			g = new GameRun(g.Prefs).Do("tap Main/1.Play", "wait 1.5", "tap " + Modes + "ButtonSteerman", "wait 1.5");
 			Assert.Equal(GameMode.Steerman, SailboatPrefs.GameMode);
 			Assert.Equal("PRO Stage 5", g.Text(Levels + "Level1/Name"));
-			Assert.Equal("0/15", g.Text(Modes + "ButtonCaptain/#Available/TextStars"));
+			Assert.Equal("3/15", g.Text(Modes + "ButtonCaptain/#Available/TextStars"));
 			Assert.False(g.Shown(Modes + "ButtonHelp"));
 			Assert.False(g.Shown(Modes + "ButtonYachtman"));
 			Assert.False(SailboatLevelsSettings.Instance.NewMode.IsAvailable);
@@ -91,7 +96,8 @@ namespace Sailboat.Tests
 		[Fact]
 		public void Job4_BoatPagesShowStatsAndSelectRefusesALockedBoat()
 		{
-			GameRun g = new GameRun().ToModes().Do("tap " + Modes + "ButtonBoatSelector", "wait 1.5");
+			GameRun g = new GameRun().ToModes().Do("tap " + Modes + "ButtonTraining", "wait 1.5", "tap Level/NoButton", "wait 1.5",
+				"tap " + Modes + "ButtonBoatSelector", "wait 1.5");
 			Assert.Equal("1/2", g.Text("SelectBoat/Pages/Boat_01/Text1"));
 			Assert.Equal("Serenity", g.Text("SelectBoat/Pages/Boat_01/Text2"));
 			Assert.Equal(0.2f, Player.Find("SelectBoat/Pages/Boat_01/ProgressBars/SpeedProgressBar").GetComponent<GUIProgressBar>().Ratio, 3);

@@ -85,6 +85,24 @@ namespace Sailboat.Tests
 			}
 		}
 
+		/// <summary>Whether the SoundManager's source of that name plays.</summary>
+		static bool Playing(string name)
+		{
+			return SoundManager.Instance.transform.FindChild(name).audio.isPlaying;
+		}
+
+		[Fact]
+		public void Job2_ScrollingHelpPagesTheGateJustPassedAndTheTurnedWheelSound()
+		{
+			new GameRun().Do("tap Main/3.Help", "wait 1.5", "tap Help/ButtonNext", "wait 0.3");
+			Assert.True(Playing("Scroll"));
+			GameRun g = RaceTests.Begin(RaceTests.Scene(GameMode.Default, 0)).Do("wait 3");
+			Assert.True(Playing("Checkpoint"));
+			Assert.False(Playing("Scroll"));
+			g.Do("drag " + RaceTests.Panel + "#SteerCasual(Clone)/Wheel/Rim -50 0 0.5");
+			Assert.True(Playing("Scroll"));
+		}
+
 		[Fact]
 		public void Job3_BootPingsStatisticsQuietlyAndStartsTheAnalyticsSession()
 		{

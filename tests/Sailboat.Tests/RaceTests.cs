@@ -146,6 +146,8 @@ namespace Sailboat.Tests
 			Assert.True(Mathf.Abs(Boat.SailAngle - Boat.OptimalSailAngle) < 10);
 			g.Do("drag " + Panel + "#SteerCasual(Clone)/Wheel/Rim -150 -50 3");
 			Assert.InRange(Yaw, -90, -45);
+			// The arrow points to the next buoy, ahead on the course, now to the right.
+			Assert.InRange(Player.Find("GUI/DirectionArrow").transform.localEulerAngles.y, 30, 100);
 			g.Do("wait 2");
 			Assert.InRange(Boat.SteerAngle, -1, 1);
 			Assert.True(Mathf.Abs(Boat.SailAngle - Boat.OptimalSailAngle) < 10);
@@ -276,7 +278,11 @@ namespace Sailboat.Tests
 		[Fact]
 		public void Job7_FollowPathModeSailsTheRouteLapsByItself()
 		{
-			GameRun g = Level("Steerman", 1, Prefs(delegate { SailboatPrefs.ForcedAutoSail = true; }));
+			GameRun g = Level("Steerman", 1, Prefs(delegate
+			{
+				SailboatPrefs.ForcedAutoSail = true;
+				PlayerPrefs.SetInt("Positions/Default/PRO Stage 1", 1);
+			}));
 			Assert.True(Player.Find("Route").GetComponent<MeshFilter>().mesh.vertexCount > 0);
 			Assert.NotNull(Boat.Path);
 			Begin(g).Do("wait 25");
@@ -328,7 +334,10 @@ namespace Sailboat.Tests
 			Scene(GameMode.Steerman, 0);
 			SailboatLevel level = SailboatLevel.Current;
 			SailboatLapCounter counter = Boat.GetComponent<SailboatLapCounter>();
-			Func<string, SailboatBouyCheckpoint> cp = n => level.transform.FindChild(n + "/Checkpoint").GetComponent<SailboatBouyCheckpoint>();
+			Func<string, SailboatBouyCheckpoint> cp = n => level.transform.FindChild(n).GetComponent<SailboatBouy>().Checkpoint;
+			// The start and finish buoys made their checkpoints as wide as the level says.
+			Assert.Equal(new[] { 24f, 24f, 24f, 24f }, new[] { level.StartWidth, cp("Start").transform.localScale.x, level.FinishWidth,
+				cp("Finish").transform.localScale.x });
 			Action<string> pass = n =>
 			{
 				level.OnCheckpoint(cp(n));

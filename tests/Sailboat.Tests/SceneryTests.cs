@@ -1,5 +1,5 @@
-// The scenery whose result can be read (issue 11): the birds' flock, the weather's fog and the
-// screen-aligned pause button, each in a race started from the boot scene.
+// The scenery whose result can be read (issue 11): the birds' flock, the weather's fog, rain and level art
+// and the screen-aligned pause button, each in a race started from the boot scene.
 using System;
 using System.Linq;
 using Host;
@@ -99,6 +99,12 @@ namespace Sailboat.Tests
 			Assert.Equal(weather.fogDensity, RenderSettings.fogDensity);
 			Race().Do("wait 0.5");
 			Assert.False(RenderSettings.fog);
+
+			// The level's rain at the boat, its sky, mini-map and vignette.
+			Assert.NotNull(RaceTests.Boat.transform.FindChild("BoatRain(Clone)"));
+			Assert.Equal("SkyRain", Camera.main.GetComponent<Skybox>().material.name);
+			Assert.Equal("MiniMap", Player.Find("GUI/MiniMap/MiniMap").renderer.material.mainTexture.name);
+			Assert.Equal("Vignette", SailboatLevel.Current.VignetteTexture.name);
 		}
 
 		[Fact]
