@@ -130,7 +130,7 @@ namespace Host
 		static void BuildGui()
 		{
 			Camera camera = GameScene.GuiCamera();
-			GUISailboat gui = GameScene.s_Gui.gameObject.AddComponent<GUISailboat>();
+			GUISailboat gui = camera.gameObject.AddComponent<GUISailboat>();
 			GameScene.Dialogs(gui, "Take off!", "Tilt the phone to steer the plane.");
 			gui.DialogPause = GameScene.Dialog("Pause", 0, 0, 17, 11, false, "ButtonResume", "Resume", -5.5f, 4, "ButtonRestart", "Restart", 0, 4,
 				"ButtonExit", "Exit", 5.5f, 4, "MiniMapON", "Map: on", -3, 0.5f, "MiniMapOFF", "Map: off", -3, 0.5f);

@@ -48,7 +48,7 @@ namespace Host
 		{
 			Common.Build();
 			Camera guiCam = GuiCamera();
-			GUISailboat gui = s_Gui.gameObject.AddComponent<GUISailboat>();
+			GUISailboat gui = guiCam.gameObject.AddComponent<GUISailboat>();
 
 			Boat boat = PlayerBoat();
 			boat.gameObject.AddComponent<BanditAchievement>();

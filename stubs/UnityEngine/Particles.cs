@@ -12,7 +12,6 @@ namespace UnityEngine
 		private float m_MinEmission = 50f;
 		private float m_MaxEmission = 50f;
 		private Vector3 m_WorldVelocity;
-		private Vector3 m_LocalVelocity;
 		private int m_ParticleCount;
 
 		public bool emit { get { return m_Emit; } set { m_Emit = value; } }
@@ -23,7 +22,6 @@ namespace UnityEngine
 		public float minEmission { get { return m_MinEmission; } set { m_MinEmission = value; } }
 		public float maxEmission { get { return m_MaxEmission; } set { m_MaxEmission = value; } }
 		public Vector3 worldVelocity { get { return m_WorldVelocity; } set { m_WorldVelocity = value; } }
-		public Vector3 localVelocity { get { return m_LocalVelocity; } set { m_LocalVelocity = value; } }
 		/// <summary>Particles emitted since the last ClearParticles.</summary>
 		public int particleCount { get { return m_ParticleCount; } }
 

@@ -100,8 +100,9 @@ namespace Sailboat.Tests
 			Race().Do("wait 0.5");
 			Assert.False(RenderSettings.fog);
 
-			// The level's rain at the boat, its sky, mini-map and vignette.
+			// The level's rain at the boat and under the GUI camera, its sky, mini-map and vignette.
 			Assert.NotNull(RaceTests.Boat.transform.FindChild("BoatRain(Clone)"));
+			Assert.NotNull(GameObject.Find("GUICamera").transform.FindChild("CameraRain(Clone)"));
 			Assert.Equal("SkyRain", Camera.main.GetComponent<Skybox>().material.name);
 			Assert.Equal("MiniMap", Player.Find("GUI/MiniMap/MiniMap").renderer.material.mainTexture.name);
 			Assert.Equal("Vignette", SailboatLevel.Current.VignetteTexture.name);
