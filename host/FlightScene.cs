@@ -61,12 +61,7 @@ namespace Host
 			loop.FogColor = new Color(0.6f, 0.7f, 0.8f, 1);
 			loop.FogDensity = 0.002f;
 
-			GameObject route = Common.Obj("Route");
-			Common.Mesh(route);
-			SailboatPathDrawer drawer = route.AddComponent<SailboatPathDrawer>();
-			drawer.SegmentWidth = 2;
-			drawer.SegmentLenght = 10;
-			drawer.DotsAfter = 2;
+			SailboatPathDrawer drawer = GameScene.Route(2, 10, 2);
 			drawer.LineUV = drawer.DotUV = new Rect(0, 0, 1, 1);
 			BuildGui();
 			Scenery.AddToFlight(loop);

@@ -27,6 +27,18 @@ namespace Host
 			return guiCam;
 		}
 
+		/// <summary>The route drawn to the next checkpoint: segments of that width and length, dots after the last.</summary>
+		internal static SailboatPathDrawer Route(float width, float length, int dotsAfter)
+		{
+			GameObject route = Common.Obj("Route");
+			Common.Mesh(route);
+			SailboatPathDrawer drawer = route.AddComponent<SailboatPathDrawer>();
+			drawer.SegmentWidth = width;
+			drawer.SegmentLenght = length;
+			drawer.DotsAfter = dotsAfter;
+			return drawer;
+		}
+
 		/// <summary>The main camera following the boat.</summary>
 		internal static GameObject MainCamera(Boat boat)
 		{
@@ -64,12 +76,7 @@ namespace Host
 			SailboatGhostPlayer ghostPlayer = ghost.AddComponent<SailboatGhostPlayer>();
 			ghostPlayer.Sailboat = GhostHull("Sailboat", ghost.transform);
 			ghostPlayer.Speedboat = GhostHull("Speedboat", ghost.transform);
-			GameObject route = Common.Obj("Route");
-			Common.Mesh(route);
-			SailboatPathDrawer drawer = route.AddComponent<SailboatPathDrawer>();
-			drawer.SegmentWidth = 1.5f;
-			drawer.SegmentLenght = 4;
-			drawer.DotsAfter = 3;
+			SailboatPathDrawer drawer = Route(1.5f, 4, 3);
 			drawer.LineUV = new Rect(0, 0, 1, 0.5f);
 			drawer.DotUV = new Rect(0, 0.5f, 1, 0.5f);
 
