@@ -28,9 +28,9 @@ public class BloomRenderer : MonoBehaviour
 
 	void Awake()
 	{
-		// Stores the global LOD at startup so OnDestroy can restore it. This LOD is shared by
-		// every shader.
-		m_nLOD = Shader.globalMaximumLOD;
+		// Stores the global LOD at startup so OnDestroy can restore it, and OnDisable before any
+		// render. This LOD is shared by every shader.
+		previousLOD = m_nLOD = Shader.globalMaximumLOD;
 	}
 	
 	void Start()
@@ -113,6 +113,17 @@ public class BloomRenderer : MonoBehaviour
 	void OnDestroy()
 	{
 		Shader.globalMaximumLOD = m_nLOD;
+
+		// The textures and the material copy made in Start go with the renderer.
+		if (renderTexture != null)
+		{
+			Destroy(renderTexture);
+			Destroy(tempTexture);
+			Destroy(bloomTexture);
+			Destroy(bloomTexture2);
+			Destroy(horizontalPassTexture);
+			Destroy(blurMaterial);
+		}
 	}
 
 	// Called before camera rendering
@@ -179,9 +190,10 @@ public class BloomRenderer : MonoBehaviour
 				// Horizontal blur -- render to horizontalPassTexture
 				Graphics.Blit(renderTexture, horizontalPassTexture, blurMaterial, 0);
 				
-				// Pass 4 reads and writes the same texture and merges in the _MergeTex inputs set
-				// in Start.
-				Graphics.Blit(bloomTexture, bloomTexture, blurMaterial, 4);
+				// Pass 4 merges in the _MergeTex inputs set in Start. It renders into tempTexture,
+				// since a blit cannot read and write one texture, and the result is copied back.
+				Graphics.Blit(bloomTexture, tempTexture, blurMaterial, 4);
+				Graphics.Blit(tempTexture, bloomTexture);
 				break;
 			
 				case BloomRenderMethod.Fast:

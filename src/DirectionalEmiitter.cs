@@ -44,7 +44,10 @@ public class DirectionalEmiitter : MonoBehaviour
 
 			if (emitt)
 			{
-				Emiter.renderer.material.color = color;
+				// In edit mode the instance material would leak a copy into the scene, so the
+				// colour is set only while playing.
+				if (Application.isPlaying)
+					Emiter.renderer.material.color = color;
 				// The 45 degree offset is added to the computed angle as the particle's rotation.
 				Emiter.Emit(position, Emiter.worldVelocity, size, energy, color, ang + 45 , 0);
 			}

@@ -80,12 +80,8 @@ public class FallowCameraScript : MonoBehaviour {
 		// 1.5 = 40.
 		m_fFovX = camera.fov / camera.aspect;
 		m_Camera = camera;
-		
-		
-		height_org = Height;
 	}
 	
-	float height_org;
 	float extra_height;
 	
 	float extra_weight = 0;
@@ -98,14 +94,12 @@ public class FallowCameraScript : MonoBehaviour {
 	
 	void LateUpdate()
 	{
-		// Height is rebuilt every frame from the Awake value, so outside writes (including
-		// LookAtRect) are overwritten here.
-		Height = height_org + extra_height;
-		
 		Transform lookTarget = LookAt.transform;
 		
 		float wantedRotationAngle = RotateWithTarget ? lookTarget.eulerAngles.y : m_fStartAngle;
-        float wantedHeight = lookTarget.position.y + Height;
+		// The extra height is added on top of Height, so outside writes (the zoom, LookAtRect)
+		// are kept.
+        float wantedHeight = lookTarget.position.y + Height + extra_height;
         
         float currentHeight = m_Transform.position.y;
 

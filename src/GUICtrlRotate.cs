@@ -200,6 +200,9 @@ public class GUICtrlRotate : MonoBehaviour
 			}
 			if ( enabled == false ) {
 				m_ControlTransform.localRotation = Quaternion.AngleAxis (value, Vector3.forward);
+				// The stored angle follows the dial, with nothing left to ease in.
+				m_fAngle = value;
+				m_fDeltaAccumulated = 0;
 			} else {
 				// Replaces the pending rotation with the shortest signed difference to the target,
 				// which Update then eases in.
@@ -247,11 +250,11 @@ public class GUICtrlRotate : MonoBehaviour
 		// Eases 10× the pending amount per second; at 60 fps each frame applies about 1/6 of what
 		// remains.
 		float fCurrentMove = m_fDeltaAccumulated * 10 * Time.deltaTime;
-		m_fDeltaAccumulated -= fCurrentMove;
-		m_fAngle += fCurrentMove;
 		
-		// Steps of 0.01° or less are kept in m_fAngle but not applied to the transform.
+		// Steps of 0.01° or less stay pending, so m_fAngle always matches the transform.
 		if ( !Util.Approximately( fCurrentMove, 0, 0.01f ) ) {
+			m_fDeltaAccumulated -= fCurrentMove;
+			m_fAngle += fCurrentMove;
 			m_ControlTransform.Rotate(Vector3.forward, fCurrentMove );
 		}
 		

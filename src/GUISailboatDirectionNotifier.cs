@@ -41,7 +41,10 @@ public class GUISailboatDirectionNotifier : MonoBehaviour
 			SailboatBouyCheckpoint checkpoint = level.CurrentCheckpoint;
 			if (checkpoint != null)
 			{
-				OnSceneSpace(checkpoint);
+				if (ScreenSpace)
+					OnScreenSpace(checkpoint);
+				else
+					OnSceneSpace(checkpoint);
 			}
 		}
 	}

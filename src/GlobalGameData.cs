@@ -430,7 +430,7 @@ public class GlobalGameData : GlobalGameDataBase {
     public void UpgradeSkill(Skill skill) {
         var current = GetSkill(skill);
 
-        if (current.MaxLevel == current.Level - 1) {
+        if (current.Level >= current.MaxLevel) {
             throw new InvalidOperationException("Skill " + skill + " ma już maksymalny poziom");
         }
 
@@ -446,8 +446,8 @@ public class GlobalGameData : GlobalGameDataBase {
     public void DegradeSkill(Skill skill) {
         var current = GetSkill(skill);
 
-        if (current.MaxLevel == current.Level - 1) {
-            throw new InvalidOperationException("Skill " + skill + " ma już maksymalny poziom");
+        if (current.Level <= 0) {
+            throw new InvalidOperationException("Skill " + skill + " ma już minimalny poziom");
         }
 
         // The in-memory level and the stored preference are updated together here as well.

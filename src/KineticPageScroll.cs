@@ -75,8 +75,8 @@ public class KineticPageScroll : KineticScrollBase
     {
         get
         {
-            // The upper limit is PagesCount times PageWidth, one page past the last snap point.
-            return ((this.CurrentScroll < 0f) || (this.CurrentScroll > (this.PagesCount * this.PageWidth)));
+            // The upper limit is the last snap point, (PagesCount - 1) times PageWidth.
+            return ((this.CurrentScroll < 0f) || (this.CurrentScroll > ((this.PagesCount - 1) * this.PageWidth)));
         }
     }
 }

@@ -52,7 +52,8 @@ public class KineticScrollBase : MonoBehaviour
     public event ScrollChangedDelegate ScrollChanged;
 
     /// <summary>
-    /// Setting the same value does nothing; any real change flags the scroll sound for this frame.
+    /// Setting the same value does nothing; any real change is told to ScrollChanged with the
+    /// previous value and flags the scroll sound for this frame.
     /// </summary>
     public float CurrentScroll
     {
@@ -65,7 +66,9 @@ public class KineticScrollBase : MonoBehaviour
             }
             if (ScrollChanged != null)
             {
+                float fPrevScroll = m_fCurrentScroll;
                 m_fCurrentScroll = value;
+                ScrollChanged(this, fPrevScroll);
             }
             else
             {

@@ -990,12 +990,12 @@ public class MainLoop : MonoBehaviour
             }
             else
                 yield return null;
-            textXPGained.Format(0);
-            textXPGained.Anim.EndType = GUICtrlAnim.FinishedAction.Disable;
-            textXPGained.Anim.Delay = 0.0f;
-            textXPGained.Anim.Restart(true);
-            textXP.Format(nNextXP);
         }
+        textXPGained.Format(0);
+        textXPGained.Anim.EndType = GUICtrlAnim.FinishedAction.Disable;
+        textXPGained.Anim.Delay = 0.0f;
+        textXPGained.Anim.Restart(true);
+        textXP.Format(nNextXP);
         // This is cleared so that the field marks whether the animation is still running.
         m_XPCoroutine = null;
     }

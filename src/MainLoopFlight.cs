@@ -668,13 +668,13 @@ public class MainLoopFlight : MonoBehaviour
                 fStart = Time.time;
             }
             else yield return null;
-
-			textXPGained.Format(0);
-			textXPGained.Anim.EndType = GUICtrlAnim.FinishedAction.Disable;
-			textXPGained.Anim.Delay = 0f;
-			textXPGained.Anim.Restart(true);
-			textXP.Format(nNextXP);
         }
+
+		textXPGained.Format(0);
+		textXPGained.Anim.EndType = GUICtrlAnim.FinishedAction.Disable;
+		textXPGained.Anim.Delay = 0f;
+		textXPGained.Anim.Restart(true);
+		textXP.Format(nNextXP);
         // Cleared so other code can tell the count has ended.
         m_XPCoroutine = null;
     }
@@ -979,7 +979,7 @@ public class MainLoopFlight : MonoBehaviour
             yield return null;
         }
         plane.EnginesOn = false;
-        while(Util.Approximately(plane.CurrentSpeed, 0f, 0.5f))
+        while(!Util.Approximately(plane.CurrentSpeed, 0f, 0.5f))
         {
             yield return null;
         }

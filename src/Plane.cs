@@ -120,7 +120,8 @@ public class Plane : ManualRigidbody
 				Vector3 eulerAngles = Transform.rotation.eulerAngles;
 				Yaw = prevYaw = eulerAngles.y;
 				Pitch = prevPitch = 0;
-				Roll = prevRoll = eulerAngles.z;
+				// Euler z reads 0..360; a slight left bank of 355 is a roll of -5.
+				Roll = prevRoll = Mathf.DeltaAngle(0, eulerAngles.z);
 			}
 			steeringEnabled = value;
 		}

@@ -94,8 +94,8 @@ public class RNS : PathBase {
 			return m_Nodes[m_Nodes.Length - 1].position;
 		}
 
-		// standard checks
-		if( time <= 0f )
+		// standard checks; a single node is the whole path
+		if( time <= 0f || m_Nodes.Length == 1 )
 			return m_Nodes[0].position;
 
 		

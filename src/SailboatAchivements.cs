@@ -270,8 +270,10 @@ public static class SailboatAchivements
         {
             foreach (SailboatLevelInfo level in mode.GetNonTutorialLevels())
             {
-                // Zero IDs and unplayed levels are not filtered here, unlike GetHighScores.
-                GlobalGameData.Get().SubmitScoreNow(GetLeaderboardId(mode, level), level.Score, level.BestTime);
+                // Zero IDs and unplayed levels are skipped, as in GetHighScores.
+                int nLeaderboard = GetLeaderboardId(mode, level);
+                if (level.BestTime > 0 && nLeaderboard != 0)
+                    GlobalGameData.Get().SubmitScoreNow(nLeaderboard, level.Score, level.BestTime);
             }
         }
     }

@@ -340,10 +340,10 @@ public class SailboatBoat : MonoBehaviour
 		Transform shadow = m_Transform.FindChild("Shadow");
 		if (shadow != null)
 		{
-			// The shadow scale is captured once, on first call, while it still differs from the
+			// The shadow scale is captured once, on first call, while the field still holds the
 			// sentinel. Later calls then scale from the original rather than compounding the 0.8.
-			Vector3 backup = shadow.localScale - m_InitialShadowScale;
-			if (backup.magnitude > 0.0001f)
+			Vector3 backup = new Vector3(-100,-100,-100) - m_InitialShadowScale;
+			if (backup.magnitude < 0.0001f)
 				m_InitialShadowScale = shadow.localScale;
 			
 			if (info.Type == SailboatBoatType.Speedboat)			

@@ -118,7 +118,7 @@ public class SailboatBouyCheckpoint : MonoBehaviour
     protected virtual void OnEnable()
     {
         if (!DontPulse)
-			StartCoroutine( GetPulseCoroutine() );
+			StartCoroutine( "GetPulseCoroutine" );
 
         SailboatBouy parent = Bouy;
         if (parent != null)
@@ -144,8 +144,8 @@ public class SailboatBouyCheckpoint : MonoBehaviour
             counter.OnCheckPoint(this);
         }
 
-        // The collider must have an attached rigidbody.
-        if (r.GetComponent<Boat>() || r.GetComponent<Plane>())
+        // Only a collider with an attached rigidbody can be a boat or a plane.
+        if (r != null && (r.GetComponent<Boat>() || r.GetComponent<Plane>()))
             SailboatLevel.Current.OnCheckpoint (this);
     }
 

@@ -171,7 +171,7 @@ class SailboatGamePanelTimeAttack
 
 		// The gap text is hidden without a usable ghost, and also whenever the checkpoint order
 		// does not matter.
-		if(m_bGhostValid == false && GhostTime != null || SailboatLevel.Current.OrderDoesMatter == false)
+		if(GhostTime != null && (m_bGhostValid == false || SailboatLevel.Current.OrderDoesMatter == false))
 		{
 			GhostTime.renderer.enabled = false;
 		}

@@ -199,7 +199,7 @@ public class SailboatGhost : MonoBehaviour {
 	}
 		
 	public void StartPlayBack () {
-		StartCoroutine(PlayBackCoroutine());
+		StartCoroutine("PlayBackCoroutine");
 	}
 	
 	public void StopRecording(bool save) {
@@ -249,7 +249,7 @@ public class SailboatGhost : MonoBehaviour {
 		
 		newState = ghost.Data.boatDataList[0];
 		oldState = newState;
-		StartCoroutine(PlayBackInterpolationCoroutine());
+		StartCoroutine("PlayBackInterpolationCoroutine");
 		
 		foreach (BoatData data in ghost) {
 			

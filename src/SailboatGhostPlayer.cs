@@ -19,6 +19,7 @@ public class SailboatGhostPlayer : MonoBehaviour {
 			return visible;
 		}
 		set {
+			visible = value;
 			SetVisible(value);
 		}
 	}

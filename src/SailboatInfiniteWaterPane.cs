@@ -20,11 +20,11 @@ public class SailboatInfiniteWaterPane : MonoBehaviour
 		}
     }
     /// <summary>
-    /// Any collider leaving clears Current, not only the boat.
+    /// Only the boat leaving clears Current.
     /// </summary>
     private void OnTriggerExit(Collider other)
     {
-		if(Current == this)
+		if(Current == this && (other.CompareTag("Boat") || (other.transform.parent != null && other.transform.parent.CompareTag("Boat"))))
 		{
 			Current = null;
 		}

@@ -272,9 +272,11 @@ public class SailboatLevel : MonoBehaviour
 				Vector3 size = checkpoint.transform.localScale;
 				size.y = 0;
 				size /= 2;
-				// Rotating the half-size can make components negative, in which case min and max
-				// edges swap for that checkpoint.
+				// Rotating the half-size can make components negative; their sizes keep min below
+				// max.
 				size = checkpoint.transform.rotation * size;
+				size.x = Mathf.Abs(size.x);
+				size.z = Mathf.Abs(size.z);
 				
 				result.xMin = Mathf.Min(position.x - size.x, result.xMin);
 				result.yMin = Mathf.Min(position.z - size.z, result.yMin);
@@ -449,9 +451,16 @@ print("m_fFinishTime - DrawTextOnWater ");
 			}
 		}
 		
-		// For a new lap the second checkpoint in order is highlighted instead of the start.
+		// For a new lap the second checkpoint in order is highlighted instead of the start; an
+		// unordered race opens every checkpoint but the finish, as on leaving the start.
 		if (skipStart)
 		{
+			if (!OrderDoesMatter)
+			{
+				SelectNextCheckpoint(start);
+				return;
+			}
+			
 			int i = 0;
 			foreach (SailboatBouyCheckpoint checkpoint in Checkpoints)
 			{

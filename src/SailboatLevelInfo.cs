@@ -266,11 +266,12 @@ public class SailboatLevelInfo : MonoBehaviour
 		}
 
 		/// <summary>
-		/// Base hash with a field-based Equals breaks equality in hashed collections.
+		/// Equal descriptions share their name, so the name's hash keeps them equal in hashed
+		/// collections.
 		/// </summary>
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			return FullName == null ? 0 : FullName.GetHashCode();
 		}
 	}
 	
@@ -413,21 +414,21 @@ public class SailboatLevelInfo : MonoBehaviour
 	
 	public int GetXP(float fTime)
 	{
-		// Boundaries are exclusive here, unlike GetMedal, so a time of exactly 10 gives silver XP
-		// while earning gold.
-		if (fTime < 0)
+		// Boundaries are inclusive, as in GetMedal, so a time of exactly 10 gives gold XP and no
+		// time gives none.
+		if (fTime <= 0)
 		{
 			return 0;
 		}
-		else if (fTime < TimeGold)
+		else if (fTime <= TimeGold)
 		{
 			return XPForGold;
 		}
-		else if (fTime < TimeSilver)
+		else if (fTime <= TimeSilver)
 		{
 			return XPForSilver;
 		}
-		else if (fTime < TimeBronze)
+		else if (fTime <= TimeBronze)
 		{
 			return XPForBronze;
 		}

@@ -30,9 +30,10 @@ public class SailboatLevelsLoader : MonoBehaviour
 		
 		if (level != null)
 		{
-			// The clone's name gets Unity's clone suffix, so lookups by the prefab name may not
-			// match it.
+			// The clone takes the prefab's name without Unity's clone suffix, so lookups by the
+			// level name match it.
 			level = (SailboatLevel) Instantiate(level);
+			level.name = name;
 			// Parenting under the loader lets GetLevel and SailboatLevelInfo.Level find it by
 			// child name.
 			level.transform.parent = transform;
@@ -49,8 +50,9 @@ public class SailboatLevelsLoader : MonoBehaviour
 	{
 		for (int i = 0; i < LevelsPrefabs.Length; i ++ )
 		{
-			// Exact, case-sensitive match; the first match wins when names repeat.
-			if (LevelsPrefabs[i].name == name)
+			// Exact, case-sensitive match; the first match wins when names repeat. Empty slots
+			// left by Rescan are skipped.
+			if (LevelsPrefabs[i] != null && LevelsPrefabs[i].name == name)
 			{
 				return LevelsPrefabs[i];
 			}
@@ -83,8 +85,7 @@ internal class SailboatLevelsLoaderHelper : MonoBehaviour
 		
 		for (int i = 0; i < prefab.childCount ; i ++)
 		{
-			// Children without a level component leave null slots, which FindLevelPrefab would
-			// then dereference.
+			// Children without a level component leave null slots, which FindLevelPrefab skips.
 			Loader.LevelsPrefabs[i] = prefab.GetChild(i).GetComponent<SailboatLevel>();
 		}
 	}

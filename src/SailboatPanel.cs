@@ -221,8 +221,8 @@ public class SailboatPanel
 				}
 				if(value == true)
 				{
-					// There is no mode for the sail display, so null is passed and would fail in
-					// the exception message if the prefab is missing.
+					// There is no mode for the sail display, so null is passed; a missing prefab
+					// still gets its argument error.
 					m_SailController = (SailboatSailDisplay)Instantinate(PrefabSailDisplay, null);
 				}
 			}
@@ -394,7 +394,7 @@ public class SailboatPanel
 	{
 		if(prefab == null)
 		{
-			throw new ArgumentNullException("prefab", value.ToString());
+			throw new ArgumentNullException("prefab", Convert.ToString(value));
 		}
 		
 		var instance = (Component)UnityEngine.Object.Instantiate(prefab);

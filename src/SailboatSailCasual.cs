@@ -11,6 +11,7 @@ class SailboatSailCasual
 	{
 		m_SliderTransform = Slider.transform;
 		m_vOriginalScale = m_SliderTransform.localScale;
+		m_vOriginalPosition = m_SliderTransform.localPosition;
 		
 		if(UpArrow != null && DownArrow != null)
 		{
@@ -97,13 +98,12 @@ class SailboatSailCasual
 				// diagonal.
 				var shakeOffsetY = ShakeAmplitude * Mathf.Sin(ShakeFreq * m_fShakeTime * Mathf.PI * 2.2f);
 				
-				var pos = m_SliderTransform.position;
+				var pos = m_vOriginalPosition;
 				pos.x += shakeOffsetX;
 				pos.y += shakeOffsetY;
 				
-				// Offsets are added to the current world position each frame and never undone, so
-				// the slider's position accumulates them.
-				m_SliderTransform.position = pos;
+				// Offsets are taken from the position captured in Start, so they do not add up.
+				m_SliderTransform.localPosition = pos;
 			}
 		}
 
@@ -158,6 +158,7 @@ class SailboatSailCasual
 	#region private
 	
     Vector3 m_vOriginalScale = Vector3.zero;
+    Vector3 m_vOriginalPosition = Vector3.zero;
 	float m_fShakeTime = 0f;
 
 	Transform m_SliderTransform;

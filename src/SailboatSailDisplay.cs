@@ -148,6 +148,9 @@ public class SailboatSailDisplay : MonoBehaviour
     void Start()
     {
         m_Boat = (Boat)FindObjectOfType(typeof(Boat));
+        // Without a filter there is no background to tint; the sail icon still follows the boat.
+        if (Mesh == null)
+            return;
 
         m_vVertices = Mesh.vertices;
         
@@ -166,7 +169,8 @@ public class SailboatSailDisplay : MonoBehaviour
 
         // The range is passed negated and swapped. Quality is inverted, so a higher
         // CurrentAngleQuality leans toward green.
-        UpdateBackground(-fMax, -fMin, 1f - m_Boat.CurrentAngleQuality, bNegate);
+        if (Mesh != null)
+            UpdateBackground(-fMax, -fMin, 1f - m_Boat.CurrentAngleQuality, bNegate);
         UpdateSail(m_Boat.ForceOnSail);
     }
 

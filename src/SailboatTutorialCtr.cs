@@ -11,6 +11,7 @@ public class SailboatTutorialCtr : MonoBehaviour
 	public KineticScroll _CtrSailSlider;
 
 	bool m_bForceAutoSail = false;
+	bool m_bEnded = false;
 	GameMode m_eGameMode = GameMode.Tutorial;
 	string m_strPrevBoatName = "Serenity";
 
@@ -38,7 +39,7 @@ public class SailboatTutorialCtr : MonoBehaviour
 
 	/// <summary>
 	/// Restores the real boat while paused, so the tutorial boat is not what is kept if the app is
-	/// closed then, and swaps back on resume.
+	/// closed then, and swaps back on resume while the tutorial has not ended.
 	/// </summary>
 	void OnApplicationPause (bool bPause)
 	{
@@ -46,7 +47,7 @@ public class SailboatTutorialCtr : MonoBehaviour
 		{
 			SailboatPrefs.PlayerBoatName = m_strPrevBoatName;
 		}
-		else
+		else if(!m_bEnded)
 		{
 			SailboatPrefs.PlayerBoatName = "SerenityTut";
 		}
@@ -62,5 +63,6 @@ public class SailboatTutorialCtr : MonoBehaviour
 	void EvEndGame ()
 	{
 		SailboatPrefs.PlayerBoatName = m_strPrevBoatName;
+		m_bEnded = true;
 	}
 }

@@ -51,10 +51,9 @@ public class TouristAchievement : MonoBehaviour
 	void OnCollisionExit(Collision collisionInfo)
 	{
 		// jesli wyszedl z wyspy
-		if (collisionInfo.collider == palmIslandCollider)
+		// An exit with no recorded entry (hitTime -1) counts no stay.
+		if (collisionInfo.collider == palmIslandCollider && hitTime >= 0)
 		{
-			// If the exit comes with no recorded entry, hitTime is -1 and diff is Time.time + 1,
-			// so a long session can still pass the check.
 			float diff = Time.time - hitTime;
 			hitTime = -1;
 		

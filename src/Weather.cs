@@ -216,7 +216,7 @@ public class Weather : MonoBehaviour {
 			SetEmitter(ArrowsEmitter, m_ArrowsTransform, m_fArrowsSpeed);
 			SetEmitter(WavesEmitter, m_WavesTransform, m_fWindStrength);
 
-			if(m_Boat != null)
+			if(m_Boat != null && ArrowsEmitter != null)
 			{
 				if(info.ShowArrows)
 				{
@@ -249,7 +249,7 @@ public class Weather : MonoBehaviour {
 
 			yield return new WaitForSeconds(0.15f);
 			// Waves start emitting only after the first pass has turned the emitter to the wind.
-			if(bEmit == false)
+			if(bEmit == false && WavesEmitter != null)
 			{
 				bEmit = true;
 				WavesEmitter.emitt = true;

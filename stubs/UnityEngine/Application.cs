@@ -8,6 +8,7 @@ namespace UnityEngine
 	public static class Application
 	{
 		public static bool isEditor { get { return false; } }
+		public static bool isPlaying { get { return true; } }
 		/// <summary>The last scene loaded with LoadLevel (not additively).</summary>
 		public static string loadedLevelName { get; internal set; } = "";
 		public static int targetFrameRate { get; set; } = -1;

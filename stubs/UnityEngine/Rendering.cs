@@ -418,6 +418,10 @@ namespace UnityEngine
 		public static void Blit(Texture source, RenderTexture dest, Material mat, int pass)
 		{
 		}
+
+		public static void Blit(Texture source, RenderTexture dest)
+		{
+		}
 	}
 
 	/// <summary>Editor drawing: nothing is drawn.</summary>

@@ -72,6 +72,7 @@ namespace Sailboat.Tests
 		public void Job1_BriefingShowsHelpMapAndTargetsAndExitReturnsToTheLevels()
 		{
 			GameRun g = Level("Captain", 1);
+			Assert.Same(SailboatLevel.Current, SailboatLevelsLoader.Instance.GetLevel("PRO Stage 1"));
 			Assert.True(g.Shown("GUI/Help/SpriteHelp"));
 			g.Do("tap GUI/Help/ButtonOK", "wait 1");
 			Assert.Equal("Laps: 1", g.Text("GUI/MiniMap/Laps"));
@@ -115,6 +116,8 @@ namespace Sailboat.Tests
 			g.Do("pinch 200");
 			Assert.InRange(Camera.main.GetComponent<MainLoop>().CameraZoom, 0.5f, 0.95f);
 			Assert.True(follow.Distance < 30);
+			// The zoom's height (5 to 14) is the one the camera keeps.
+			Assert.InRange(follow.Height, 9.5f, 13.6f);
 		}
 
 		[Fact]
@@ -123,9 +126,15 @@ namespace Sailboat.Tests
 			string prefs = Prefs(delegate { PlayerPrefs.SetInt("SteerControlMode", (int)SteerControlMode.Pro); });
 			GameRun g = Begin(Level("Captain", 1, prefs)).Do("wait 3");
 			Assert.InRange(Boat.Velocity, 7, 7.5f);
+			Transform track = Player.Find(Panel + "#SailHorizontal(Clone)/Track").transform;
+			Vector3 rest = track.localPosition;
 			// The slider a quarter from the left: the sail 45 degrees out, near the best angle on a beam reach.
 			g.Do("drag " + Knob + " -55 0 0.5", "wait 3");
 			Assert.InRange(Boat.SailAngle, 40, 50);
+			// The trimmed sail shakes the slider about its place, by at most its amplitude each way.
+			Assert.True(Boat.IsOptimalSailAngle);
+			Assert.InRange(track.localPosition.x - rest.x, -0.03f, 0.03f);
+			Assert.InRange(track.localPosition.y - rest.y, -0.03f, 0.03f);
 			Assert.InRange(Boat.Velocity, 13.5f, 14.5f);
 			GUIRectC icon = Player.Find(Panel + "#SailDisplay(Clone)/Background/SailIcon").GetComponent<GUIRectC>();
 			Assert.Equal(1, icon.UvEnd.y);
@@ -366,6 +375,30 @@ namespace Sailboat.Tests
 			}
 			Assert.True(level.IsFinished && counter.Finished);
 			Assert.Equal(3, counter.CurrentLap);
+
+			// In any order, over two laps: each lap opens every checkpoint but the finish.
+			Scene(GameMode.Steerman, 1);
+			level = SailboatLevel.Current;
+			level.NoOfLaps = 2;
+			foreach (string n in new[] { "Start", "CP2", "CP1", "Finish", "CP1", "CP2", "Finish" })
+			{
+				level.OnCheckpoint(cp(n));
+			}
+			Assert.True(level.IsFinished);
+		}
+
+		[Fact]
+		public void Rule_ASkillIsNotRaisedPastItsMaximum()
+		{
+			Scene(GameMode.Default, 0);
+			GlobalGameData data = GlobalGameData.Get();
+			PlayerSkill speed = data.GetSkill(Skill.Speed);
+			while (speed.Level < speed.MaxLevel)
+			{
+				data.UpgradeSkill(Skill.Speed);
+			}
+			Assert.Throws<InvalidOperationException>(() => data.UpgradeSkill(Skill.Speed));
+			Assert.Equal(speed.MaxLevel, SailboatPrefs.Skills[Skill.Speed]);
 		}
 
 		[Fact]

@@ -109,6 +109,18 @@ namespace Sailboat.Tests
 		}
 
 		[Fact]
+		public void Bloom_ItsTexturesAndMaterialCopyGoWithTheScene()
+		{
+			GameRun g = Race();
+			BloomRenderer bloom = (BloomRenderer)Object.FindObjectOfType(typeof(BloomRenderer));
+			Object[] made = { bloom.bloomTexture, bloom.bloomTexture2, bloom.blurMaterial };
+			Assert.All(made, o => Assert.True(o));
+			Application.LoadLevel(Scenes.Menu);
+			g.Do("wait 0.1");
+			Assert.All(made, o => Assert.False(o));
+		}
+
+		[Fact]
 		public void PauseButton_StaysInTheTopRightCornerOfA4To3Screen()
 		{
 			Screen.SetResolution(1024, 768, true);
