@@ -218,7 +218,7 @@ public class MainLoop : MonoBehaviour
                 bool bMaxLevel = playerSkill.Level == playerSkill.MaxLevel;
                 bool bActive = !bMaxLevel && SailboatPrefs.SkillPoints > 0;
                 GUIDialog3DScript.Ctrl button = dialog.GetCtrl(prefix + "/ButtonAdd").SetClickable(bActive);
-                GUICtrlAnim anim = (GUICtrlAnim)button;
+                GUICtrlAnim anim = button;
                 if (bFirst)
                 {
                     anim.RestartAnimation(); anim.Revert = true;
@@ -236,7 +236,7 @@ public class MainLoop : MonoBehaviour
                 // below its level on entry.
                 bActive = ((int)cache[skill]) > 0;
                 button = dialog.GetCtrl(prefix + "/ButtonSub").SetClickable(bActive);
-                anim = (GUICtrlAnim)button;
+                anim = button;
                 if (bFirst)
                 {
                     anim.RestartAnimation(); anim.Revert = true;
@@ -275,8 +275,7 @@ public class MainLoop : MonoBehaviour
             while (dialog.PressedButton == null && !Input.GetKeyDown(KeyCode.Escape))
                 yield return null;
             // Escape acts like Close, and only when Close is clickable.
-            bool bFire = !Input.GetKeyDown(KeyCode.Escape);
-            if (bFire)
+            if (!Input.GetKeyDown(KeyCode.Escape))
                 switch (dialog.PressedButton.name)
                 {
                     case "ButtonRepeat":
@@ -290,8 +289,8 @@ public class MainLoop : MonoBehaviour
                         break;
                     default:
                         string prefix = dialog.PressedButton.transform.parent.name;
-                        string skillNo = prefix.Replace("Upgrade", String.Empty);
-                        Skill skill = (Skill)Enum.Parse(typeof(Skill), skillNo);
+                        string skillName = prefix.Replace("Upgrade", String.Empty);
+                        Skill skill = (Skill)Enum.Parse(typeof(Skill), skillName);
                         if (dialog.PressedButton.name == "ButtonAdd")
                         {
                             if (SailboatPrefs.SkillPoints > 0)
@@ -942,7 +941,7 @@ public class MainLoop : MonoBehaviour
         bool bFirst = true;
         GUIDialog3DScript.Ctrl textXP = dialog.GetCtrl("XP/TextXP");
         GUIDialog3DScript.Ctrl textXPGained = dialog.GetCtrl("XP/TextXPGained");
-        GUICtrlProgressBar progressBar = (GUICtrlProgressBar)dialog.GetCtrl("XP/ProgressXP");
+        GUICtrlProgressBar progressBar = dialog.GetCtrl("XP/ProgressXP");
 
         // At the top player level the progress bar is hidden and the max-level text is shown
         // instead.

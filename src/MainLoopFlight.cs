@@ -241,8 +241,8 @@ public class MainLoopFlight : MonoBehaviour
 					// Skill buttons sit under a parent named "Upgrade" plus the enum name, so
 					// stripping the prefix leaves a name that Enum.Parse accepts.
 					string prefix = dialog.PressedButton.transform.parent.name;
-					string skillNo = prefix.Replace("Upgrade", string.Empty);
-					Skill skill = (Skill) (int) Enum.Parse(typeof(Skill), skillNo);
+					string skillName = prefix.Replace("Upgrade", string.Empty);
+					Skill skill = (Skill) Enum.Parse(typeof(Skill), skillName);
 
 					if(dialog.PressedButton.name == "ButtonAdd")
 					{
@@ -623,7 +623,7 @@ public class MainLoopFlight : MonoBehaviour
         bool bFirst = true;
 		GUIDialog3DScript.Ctrl textXP = dialog.GetCtrl("XP/TextXP");
 		GUIDialog3DScript.Ctrl textXPGained = dialog.GetCtrl("XP/TextXPGained");
-		GUICtrlProgressBar progressBar = (GUICtrlProgressBar) dialog.GetCtrl("XP/ProgressXP");
+		GUICtrlProgressBar progressBar = dialog.GetCtrl("XP/ProgressXP");
 
         // At the top player level there is no next level, so the bar and the next-level text are
         // hidden and the max-level text stays.
