@@ -684,7 +684,7 @@ public class MainMenuCameraScript : MonoBehaviour
 	{
         // Saved so buttons that only open a popup or toggle a setting leave the camera direction
         // unchanged.
-        var aux = m_bGoBack;
+        var goBack = m_bGoBack;
 		if (dialog.Result == GUIDialogResult.No)
 		{
 			m_ActiveRNS = PathToSelectMode;
@@ -703,7 +703,7 @@ public class MainMenuCameraScript : MonoBehaviour
                 // HireSailorDialog_ButtonClicked replay the Captain click.
                 if (SailboatPrefs.ShowHireSailorDialogInMenu && SailboatPrefs.MainMenuBtnTutorialPressed)
                 {
-                    m_bGoBack = aux;
+                    m_bGoBack = goBack;
                     this.m_bGoToPortoRock = true;
                     HireSailorDialog.Show();
                     ModeDialog.enabled = false;
@@ -780,12 +780,12 @@ public class MainMenuCameraScript : MonoBehaviour
 			}
             else if (dialog.PressedButton == ButtonAutoSail)
             {
-                m_bGoBack = aux;
+                m_bGoBack = goBack;
 				if (ModeDialog.enabled)
 				{
                     if (SailboatPrefs.ShowHireSailorDialogInMenu && SailboatPrefs.MainMenuBtnTutorialPressed)
                     {
-                        m_bGoBack = aux;
+                        m_bGoBack = goBack;
                         HireSailorDialog.Show();
                         ModeDialog.enabled = false;
                         SailboatPrefs.ShowHireSailorDialogInMenu = false;
@@ -805,7 +805,7 @@ public class MainMenuCameraScript : MonoBehaviour
                 anim.Restart(false);
 				HireSailorDialog.Show();
 				dialog.enabled = false;
-                m_bGoBack = aux;				
+                m_bGoBack = goBack;				
 			}
 			else
 			{
@@ -1154,15 +1154,15 @@ public class MainMenuCameraScript : MonoBehaviour
 		// Modes that are unavailable have their button disabled; null mode info is skipped.
 		foreach (DictionaryEntry row in buttonMode)
 		{
-			GameObject key = ((Collider)row.Key).gameObject;
+			GameObject button = ((Collider)row.Key).gameObject;
 			SailboatModeInfo mode = (SailboatModeInfo)row.Value;
 			
 			if (mode != null)
 			{
-				UpdateModeButton(key, mode);
+				UpdateModeButton(button, mode);
 				if (!mode.IsAvailable)
 				{
-					ModeDialog.DisableButton(key.collider);
+					ModeDialog.DisableButton(button.collider);
 				}
 			}
 		}
@@ -1349,10 +1349,10 @@ public class MainMenuCameraScript : MonoBehaviour
 			this.SwitchBoatButton(button, false);
 		}
 		
-		int nNoOfSails = SailboatBoatSettings.Instance.MenuBoatsNo;
+		int nNoOfBoats = SailboatBoatSettings.Instance.MenuBoatsNo;
 		
 		Transform text = child.FindChild("Text1");
-		this.SelectBoatDialog.FormatLabel(text, pageNo + 1, nNoOfSails);
+		this.SelectBoatDialog.FormatLabel(text, pageNo + 1, nNoOfBoats);
 		
 		text = child.FindChild("Text2");
 		TextMesh textMesh= text.GetComponent<TextMesh>();

@@ -281,17 +281,17 @@ public class MainMenuLevelButton : MonoBehaviour
   {
     // Both comparisons must agree, otherwise this throws rather than returning.
     bool bResult = object.Equals(m_LastDescription, info);
-    bool b = false;
+    bool bEqual = false;
     if (m_LastDescription == info)
-      b = true;
+      bEqual = true;
     else if (m_LastDescription != null && info != null)
-      b = m_LastDescription.Equals(info);
+      bEqual = m_LastDescription.Equals(info);
     else
-      b = false;
+      bEqual = false;
 
-    if (bResult != b)
+    if (bResult != bEqual)
       throw new System.Exception("Comparision fail!");
 
-    return b;
+    return bEqual;
   }
 }
