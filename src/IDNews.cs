@@ -58,12 +58,12 @@ public class IDNews : MonoBehaviour
 
 	void Update () 
 	{
-		RaycastHit hit8;
+		RaycastHit hit;
 	// Clicks are ignored while the version is -1, meaning no news has loaded yet.
 	if (Input.GetMouseButtonDown(0) && m_nNewsVersion != -1)
 		{
 						
-			if (_Collider.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition),out hit8,10000f))
+			if (_Collider.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition),out hit,10000f))
 			{
 				Application.OpenURL(m_strIOSRedirect);				
 			}
@@ -100,12 +100,12 @@ public class IDNews : MonoBehaviour
 		
 	}
 	
-	System.Collections.IEnumerator DownloadNewsVersion(string strTexName)
+	System.Collections.IEnumerator DownloadNewsVersion(string strAddress)
 	{
 		// The time-based query value makes each request URL different, so a cached copy is not
 		// reused.
-		strTexName = strTexName +"?dummy="+Time.time;
-		WWW www = new WWW(strTexName);
+		strAddress = strAddress +"?dummy="+Time.time;
+		WWW www = new WWW(strAddress);
 	
 		yield return www; // Waits for the download to complete.
 	
@@ -134,7 +134,7 @@ public class IDNews : MonoBehaviour
 			{
 				m_nNewsVersion = -1;
 				
-				print("Error = "+exc.Message+"\nNiepoprawna zawartosc pliku txt z "+strTexName+" = "+www.text);
+				print("Error = "+exc.Message+"\nNiepoprawna zawartosc pliku txt z "+strAddress+" = "+www.text);
 				
 				if(EventTextureFailDownloaded != null)
 					EventTextureFailDownloaded();
@@ -142,7 +142,7 @@ public class IDNews : MonoBehaviour
 		}
 		else
 		{
-			print("No text file with version number "+strTexName+" Error = "+www.error);
+			print("No text file with version number "+strAddress+" Error = "+www.error);
 			
 			if(EventTextureFailDownloaded != null)
 				EventTextureFailDownloaded();
@@ -156,10 +156,10 @@ public class IDNews : MonoBehaviour
 		
 	}
 	
-	System.Collections.IEnumerator DownloadNewsLink(string strTexName)
+	System.Collections.IEnumerator DownloadNewsLink(string strAddress)
 	{
-		strTexName = strTexName +"?dummy="+Time.time;
-		WWW www = new WWW(strTexName);
+		strAddress = strAddress +"?dummy="+Time.time;
+		WWW www = new WWW(strAddress);
 	
 		yield return www; // Waits for the download to complete.
 	

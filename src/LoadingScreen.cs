@@ -14,8 +14,7 @@ public class LoadingScreen : MonoBehaviour {
 	/// </summary>
 	public void FadeOut(NoArgsMethod del){
 		// zastopuj coroutine
-		Object[] o = FindObjectsOfType (typeof(MonoBehaviour));
-		foreach (MonoBehaviour mb in o)
+		foreach (MonoBehaviour mb in FindObjectsOfType (typeof(MonoBehaviour)))
 			mb.StopAllCoroutines(); 
 		// zastopuj inputy
 		PlatformInput.IsEnabled = false;
@@ -68,8 +67,7 @@ public class LoadingScreen : MonoBehaviour {
 				m_TextMesh = loadingText.GetComponent<TextMesh>(); 
 		}
 		
-		string loadingScreenText = SailboatPrefs.LoadingScreenText;
-		SetLoadingText (loadingScreenText); 
+		SetLoadingText (SailboatPrefs.LoadingScreenText); 
 	}
 		
 }

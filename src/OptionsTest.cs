@@ -16,10 +16,9 @@ public class OptionsTest : MonoBehaviour {
 	private MeshRenderer _WaterMesh;
 
 	void FindSail(){
-		MeshRenderer[] t = _Boat.GetComponentsInChildren<MeshRenderer>();
-		foreach (MeshRenderer tt in t){
-			if (tt.name == "Sail"){
-				_Sail = tt;
+		foreach (MeshRenderer meshRenderer in _Boat.GetComponentsInChildren<MeshRenderer>()){
+			if (meshRenderer.name == "Sail"){
+				_Sail = meshRenderer;
 				print("foud sail");
 			}
 

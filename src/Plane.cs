@@ -234,8 +234,7 @@ public class Plane : ManualRigidbody
 			// clamped to [0, 1] and drives speed toward MinSpeed.
 			float yawPenalty = Mathf.Abs(Yaw - prevYaw)/90*YawChangeSpeedPenalty;
 			float pitchPenalty = Mathf.Abs(Pitch - prevPitch)/90*PitchChangeSpeedPenalty;
-			float penalty = Mathf.Clamp01(yawPenalty + pitchPenalty);
-			return penalty;
+			return Mathf.Clamp01(yawPenalty + pitchPenalty);
 		}
 	}
 
@@ -438,8 +437,7 @@ public class Plane : ManualRigidbody
 	{
 		// With the engines off, speed eases toward 0. On water it eases toward SpeedOnWater.
 		float targetSpeed = EnginesOn ? IsOnWater ? SpeedOnWater : Speed : 0;
-		float speed = Mathf.Lerp(CurrentSpeed, targetSpeed, Time.deltaTime);
-		return speed;
+		return Mathf.Lerp(CurrentSpeed, targetSpeed, Time.deltaTime);
 	}
 
 	#endregion

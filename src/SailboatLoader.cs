@@ -64,10 +64,10 @@ public class SailboatLoader : MonoBehaviour
       // Input is enabled just long enough to read the click count and is then disabled again while
       // the loader is shown.
       PlatformInput.IsEnabled = true;
-      bool b = ProceedOnInput && PlatformInput.ClickCount > 0;
+      bool bClicked = ProceedOnInput && PlatformInput.ClickCount > 0;
       PlatformInput.IsEnabled = false;
 
-      if (bTimemOut || b)
+      if (bTimemOut || bClicked)
       {
         Logo.enabled = false;
         Logo.Revert = true;
