@@ -232,10 +232,10 @@ public class SailboatBoat : MonoBehaviour
 		{
 			if (m_Physics == null)
 			{
-                Transform ttransform = transform.FindChild("#Physics");
-                if (ttransform)
+                Transform physicsNode = transform.FindChild("#Physics");
+                if (physicsNode)
                 {
-                    m_Physics = Util.GetComponent<SailboatBoatPhysics>(ttransform);
+                    m_Physics = Util.GetComponent<SailboatBoatPhysics>(physicsNode);
                 }
 			}
 			return m_Physics;
@@ -264,7 +264,7 @@ public class SailboatBoat : MonoBehaviour
 			for (int i = 0; i != m_HighSpeedEmitter.Length; i += 1)
 				m_HighSpeedEmitter[i].emit = IsHighSpeed;
 			
-		    float fVelocityAngle = ForceOnSail;
+		    float fSailForce = ForceOnSail;
 			
             if (IsInDeadAngle)
             {
@@ -292,7 +292,7 @@ public class SailboatBoat : MonoBehaviour
             {
                 // The sail force is halved and clamped to ±0.5. Its sign picks which bend clip
                 // plays and its size sets that clip's position.
-                float fBendSail = Mathf.Clamp(fVelocityAngle / 2.0f, -0.5f, 0.5f);
+                float fBendSail = Mathf.Clamp(fSailForce / 2.0f, -0.5f, 0.5f);
                 m_BendLeft.enabled = fBendSail > 0;
                 m_BendRight.enabled = fBendSail < 0;
                 m_BendLeft.normalizedTime = fBendSail;
@@ -307,7 +307,7 @@ public class SailboatBoat : MonoBehaviour
             // The heel comes from the sideways part of the wind force on the sail plus the current
             // turn rate. It is eased toward at 5 per second, and the 180 keeps the model facing
             // backwards.
-            float fLeanY = Vector3.Dot(m_Transform.right, SailVector * fVelocityAngle);
+            float fLeanY = Vector3.Dot(m_Transform.right, SailVector * fSailForce);
             float fLeanZ = m_fRotationDelta / 90;
             float fLean = fLeanY * LeanFromWindForce + fLeanZ * LeanFromRotation;
             m_Mesh.localRotation = Quaternion.Lerp(m_Mesh.localRotation, Quaternion.Euler(0, 180, fLean), 5 * Time.deltaTime);
@@ -342,8 +342,8 @@ public class SailboatBoat : MonoBehaviour
 		{
 			// The shadow scale is captured once, on first call, while the field still holds the
 			// sentinel. Later calls then scale from the original rather than compounding the 0.8.
-			Vector3 backup = new Vector3(-100,-100,-100) - m_InitialShadowScale;
-			if (backup.magnitude < 0.0001f)
+			Vector3 fromSentinel = new Vector3(-100,-100,-100) - m_InitialShadowScale;
+			if (fromSentinel.magnitude < 0.0001f)
 				m_InitialShadowScale = shadow.localScale;
 			
 			if (info.Type == SailboatBoatType.Speedboat)			
@@ -552,12 +552,12 @@ public class SailboatBoat : MonoBehaviour
 		// wrap through the stern.
 		float angle1 = Mathf.Clamp(SailAngle, - 89.5f, 89.5f);
 		float angle2 = Mathf.Clamp(OptimalSailAngle, - 89.5f, 89.5f);
-		float lerp = Mathf.DeltaAngle(angle1, angle2);
+		float step = Mathf.DeltaAngle(angle1, angle2);
 		
 		// Moves the sail toward optimal at no more than YachtsmanSpeed degrees per second.
 		float fLimit = YachtsmanSpeed * Time.deltaTime;
-		lerp = Mathf.Clamp(lerp, - fLimit, fLimit);
-		angle1 += lerp;
+		step = Mathf.Clamp(step, - fLimit, fLimit);
+		angle1 += step;
 		SailAngle = angle1;		
 	}
 	
