@@ -348,13 +348,13 @@ public class GlobalGameData : GlobalGameDataBase {
 
         // For 125.37 this gives 125, then 5 from the remainder and 2 from the division, and 37
         // cents, so the text is "02:05:37".
-        int nSeconds = (int)fTime;
-        int nMinutes = nSeconds % 60;
-        int nHours = nSeconds / 60;
+        int nTotalSeconds = (int)fTime;
+        int nSeconds = nTotalSeconds % 60;
+        int nMinutes = nTotalSeconds / 60;
         int nCents = (int)(fTime * 100f) % 100;
 
-        return new StringBuilder().Append(nHours.ToString("00")).Append(":")
-            .Append(nMinutes.ToString("00")).Append(":").Append(nCents.ToString("00")).ToString();
+        return new StringBuilder().Append(nMinutes.ToString("00")).Append(":")
+            .Append(nSeconds.ToString("00")).Append(":").Append(nCents.ToString("00")).ToString();
     }
 
     /// <summary>
@@ -367,13 +367,13 @@ public class GlobalGameData : GlobalGameDataBase {
         // Unlike the other overload, zero also counts as not available here.
         if (fTime <= 0) return notAvailable;
 
-        int nSeconds = (int)fTime;
-        int nMinutes = nSeconds % 60;
-        int nHours = nSeconds / 60;
+        int nTotalSeconds = (int)fTime;
+        int nSeconds = nTotalSeconds % 60;
+        int nMinutes = nTotalSeconds / 60;
         int nCents = (int)(fTime * 100f) % 100;
 
-        return new StringBuilder().Append(nHours.ToString("00")).Append(":")
-            .Append(nMinutes.ToString("00")).Append(":").Append(nCents.ToString("00")).ToString();
+        return new StringBuilder().Append(nMinutes.ToString("00")).Append(":")
+            .Append(nSeconds.ToString("00")).Append(":").Append(nCents.ToString("00")).ToString();
     }
 
     /// <summary>
