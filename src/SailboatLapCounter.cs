@@ -103,9 +103,9 @@ public class SailboatLapCounter : MonoBehaviour, System.IComparable {
 				if (m_PlayerCounter.Finished) {
 					float fPlayerTime = m_PlayerCounter.FinishTime;
 					
-					float fPlayerRatio = this.CompletedRatio;
+					float fCompletedRatio = this.CompletedRatio;
 					//Dzielimy przez dwa, bo szacujemy na podstawie procenta przejechanej trasy - musi byc 2x (zeby gonila), plus 1% - zeby dogonila wczesniej!
-					m_fFinishTime = fPlayerTime * (2 - fPlayerRatio + 0.01f);
+					m_fFinishTime = fPlayerTime * (2 - fCompletedRatio + 0.01f);
 				} else {
 					Debug.LogError("Nie mozna szacowac czasu, jesli lodka gracza nie doplynela do mety!");
 				}

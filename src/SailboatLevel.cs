@@ -360,8 +360,6 @@ public class SailboatLevel : MonoBehaviour
 		//start
 		if (AvailableCheckpoints.Count > 0)
 		{
-			float fTime = Time.realtimeSinceStartup;
-			
 			if (IsActive(checkpoint))
 			{
 				UnselectCheckpoint(checkpoint);
@@ -503,7 +501,7 @@ print("m_fFinishTime - DrawTextOnWater ");
 		{
 			if (OrderDoesMatter)
 			{
-				return (ICollection) m_qCheckpoints;
+				return m_qCheckpoints;
 			}
 			else
 			{
