@@ -40,9 +40,7 @@ public class BanditAchievement : MonoBehaviour
 
 			// A negative dot product means the two velocities point more than 90 degrees apart,
 			// which is taken as a head-on hit.
-			bool fromSides = Vector3.Dot(thisVelocity, otherVelocity) < 0;
-
-			if (fromSides) // jesli zderzenie od czola
+			if (Vector3.Dot(thisVelocity, otherVelocity) < 0) // jesli zderzenie od czola
 			{
 				SailboatPrefs.BanditAchievementUnlocked = true;
 				Destroy(this);

@@ -251,8 +251,7 @@ public class Boat : SailboatBoat
 		// Only the fractional part is kept, so the curve is sampled in [0,1) and repeats
 		// SoundModulationSpeed times a second.
 		float t = m_ModulationRatio - Mathf.Floor(m_ModulationRatio);
-		float n = _SpeedboatSoundCurve.Evaluate(t);
-		return n;
+		return _SpeedboatSoundCurve.Evaluate(t);
 	}
 	#endregion
 }

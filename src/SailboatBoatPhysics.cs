@@ -222,8 +222,7 @@ public class SailboatBoatPhysics : MonoBehaviour
         float fBoatAngle = BoatAngles[nBoatAngle];
         // Sail angles turned past the wind direction fade linearly from 0 up to the curve's value
         // at 0. Beyond that, the excess angle is read from the curve.
-        float fSailAngle2 = fSailAngle + fBoatAngle;
-        float fAngle = Mathf.Abs(fSailAngle2);
+        float fAngle = Mathf.Abs(fSailAngle + fBoatAngle);
         if (fAngle < fBoatAngle)
         {
             return Mathf.Lerp(0, Curves[nBoatAngle].Evaluate(0), fAngle / fBoatAngle);

@@ -95,8 +95,7 @@ public class SailboatBouy : MonoBehaviour
                 }
                 else
                 {
-                    Vector3 vc = cp.localPosition;
-                    Gizmos.DrawWireSphere(transform.TransformPoint(vc), 1f);
+                    Gizmos.DrawWireSphere(transform.TransformPoint(cp.localPosition), 1f);
                 }
             }
         }

@@ -272,8 +272,7 @@ public class SailboatGhost : MonoBehaviour {
 			// extrapolates past newState.
 			float ratio = (Time.time - switchTime) * ghost.OneOverTimeDelta;
 			sailboat.SailAngle = Mathf.LerpAngle(oldState.sailAngle, newState.sailAngle, ratio);
-			float ang = Mathf.LerpAngle(oldState.angle, newState.angle, ratio);
-			sailboat.Angle = ang;
+			sailboat.Angle = Mathf.LerpAngle(oldState.angle, newState.angle, ratio);
 			sailboatTransform.position = (1 - ratio) * oldState.position + ratio * newState.position;
 			
 			yield return null;
