@@ -14,31 +14,31 @@ public class KineticPageScroll : KineticScrollBase
         // A release flips one page in the last drag direction only if that drag was at least 0.05.
         if ((touch.ClickPhase >= PlatformInput.ClickPhase.TouchUp) && (Mathf.Abs(this.m_fPrefDeltaPos) >= 0.05f))
         {
-            this.CurrentPage = Mathf.Clamp((int) (this.CurrentPage + ((this.m_fPrefDeltaPos <= 0f) ? -1 : 1)), 0, this.PagesCount - 1);
+            this.CurrentPage = Mathf.Clamp(this.CurrentPage + ((this.m_fPrefDeltaPos <= 0f) ? -1 : 1), 0, this.PagesCount - 1);
         }
     }
 
     protected override void OnAuto()
     {
-        float f = this.CurrentPage * this.PageWidth;
-        this.CurrentScroll = Mathf.Lerp(this.CurrentScroll, f, Time.deltaTime * this.Sensetivity);
+        float target = this.CurrentPage * this.PageWidth;
+        this.CurrentScroll = Mathf.Lerp(this.CurrentScroll, target, Time.deltaTime * this.Sensetivity);
     }
 
     protected override void OnManual(PlatformInput.Cursor touch)
     {
         // Drag is projected on the target's up axis in parent space after normalising by screen
         // size.
-        Vector3 vector = base.Target.parent.InverseTransformDirection(base.Target.up);
-        Vector3 vector2 = (Vector3) (this.Sensetivity * touch.DeltaPosition);
-        vector2.x /= Screen.width;
-        vector2.y /= Screen.height;
+        Vector3 upAxis = base.Target.parent.InverseTransformDirection(base.Target.up);
+        Vector3 drag = this.Sensetivity * touch.DeltaPosition;
+        drag.x /= Screen.width;
+        drag.y /= Screen.height;
         // Movements under about 0.7 pixels count as no drag and cancel any pending page flip.
         if (touch.DeltaPosition.sqrMagnitude > 0.5f)
         {
-            float num = Vector3.Dot(vector, vector2);
-            this.m_fPrefDeltaPos = num;
+            float delta = Vector3.Dot(upAxis, drag);
+            this.m_fPrefDeltaPos = delta;
             // A flick is a release that directly follows a Moved phase.
-            bool flag = (touch.ClickPhase >= PlatformInput.ClickPhase.TouchUp) && this.m_bLastMoved;
+            bool flick = (touch.ClickPhase >= PlatformInput.ClickPhase.TouchUp) && this.m_bLastMoved;
             if (touch.ClickPhase == PlatformInput.ClickPhase.Moved)
             {
                 this.m_bLastMoved = true;
@@ -47,13 +47,13 @@ public class KineticPageScroll : KineticScrollBase
             {
                 this.m_bLastMoved = false;
             }
-            if (flag)
+            if (flick)
             {
-                this.CurrentPage = Mathf.Clamp((int) (this.CurrentPage + ((num <= 0f) ? -1 : 1)), 0, this.PagesCount - 1);
+                this.CurrentPage = Mathf.Clamp(this.CurrentPage + ((delta <= 0f) ? -1 : 1), 0, this.PagesCount - 1);
             }
             else
             {
-                this.CurrentScroll += num;
+                this.CurrentScroll += delta;
                 // Rounds to the nearest page; e.g. scroll 1.6 with width 1 gives page 2, clamped
                 // to the last page.
                 this.CurrentPage = Mathf.Clamp(Mathf.FloorToInt((this.CurrentScroll / this.PageWidth) + 0.5f), 0, this.PagesCount - 1);
@@ -67,8 +67,8 @@ public class KineticPageScroll : KineticScrollBase
 
     protected override void OnSteady()
     {
-        float f = this.CurrentPage * this.PageWidth;
-        this.CurrentScroll = Mathf.Lerp(this.CurrentScroll, f, Time.deltaTime * this.Sensetivity);
+        float target = this.CurrentPage * this.PageWidth;
+        this.CurrentScroll = Mathf.Lerp(this.CurrentScroll, target, Time.deltaTime * this.Sensetivity);
     }
 
     protected override bool IsExeeded

@@ -68,7 +68,7 @@ public class KineticScroll : KineticScrollBase
     {
         // The drag is scaled by Sensetivity and divided by screen size, so the same gesture moves
         // the same amount on any resolution.
-        Vector3 vDelta = (Vector3)(Sensetivity*touch.DeltaPosition);
+        Vector3 vDelta = Sensetivity*touch.DeltaPosition;
         vDelta.x *= ScreenInv.width;
         vDelta.y *= ScreenInv.height;
         vDelta.z = 0.0f;
