@@ -50,11 +50,11 @@ public class GUICtrlButton : MonoBehaviour {
 		
 		// The rect's width and height are treated as right and bottom edges in fractions of the
 		// screen, not as sizes; (0.5,0,1,1) covers the right half.
-		m_ScreenScanRect.xMin = ( float )ScreenScanRect.x * Screen.width;
-		m_ScreenScanRect.xMax = ( float )( ScreenScanRect.width ) * Screen.width;
+		m_ScreenScanRect.xMin = ScreenScanRect.x * Screen.width;
+		m_ScreenScanRect.xMax = ScreenScanRect.width * Screen.width;
 		
-		m_ScreenScanRect.yMin = ( float )ScreenScanRect.y * Screen.height;
-		m_ScreenScanRect.yMax = ( float )( ScreenScanRect.height ) * Screen.height;
+		m_ScreenScanRect.yMin = ScreenScanRect.y * Screen.height;
+		m_ScreenScanRect.yMax = ScreenScanRect.height * Screen.height;
 		
 		// The check is skipped when the rect covers the whole screen.
 		m_bUseScreenRect = ( ScreenScanRect.xMin > 0 ) || ( ScreenScanRect.yMin > 0 )
@@ -64,9 +64,9 @@ public class GUICtrlButton : MonoBehaviour {
 		
 		// Looks for a camera tagged GUICamera first, then falls back to the main camera.
 		if ( Camera == null ) {
-			GameObject obj = GameObject.FindGameObjectWithTag("GUICamera");
-			if ( obj != null && obj.camera != null ) {
-				Camera = obj.camera;
+			GameObject guiCamera = GameObject.FindGameObjectWithTag("GUICamera");
+			if ( guiCamera != null && guiCamera.camera != null ) {
+				Camera = guiCamera.camera;
 			}
 			if ( Camera == null ) {
 				Camera = Camera.mainCamera;

@@ -149,11 +149,11 @@ public class GUICtrlRotate : MonoBehaviour
 		
 		// Same edge-based rect convention as GUICtrlButton: width and height are right and bottom
 		// edges as screen fractions.
-		m_ScreenScanRect.xMin = ( float )ScreenScanRect.x * Screen.width;
-		m_ScreenScanRect.xMax = ( float )( ScreenScanRect.width ) * Screen.width;
+		m_ScreenScanRect.xMin = ScreenScanRect.x * Screen.width;
+		m_ScreenScanRect.xMax = ScreenScanRect.width * Screen.width;
 		
-		m_ScreenScanRect.yMin = ( float )ScreenScanRect.y * Screen.height;
-		m_ScreenScanRect.yMax = ( float )( ScreenScanRect.height ) * Screen.height;
+		m_ScreenScanRect.yMin = ScreenScanRect.y * Screen.height;
+		m_ScreenScanRect.yMax = ScreenScanRect.height * Screen.height;
 		
 		m_bUseScreenRect = ( ScreenScanRect.xMin > 0 ) || ( ScreenScanRect.yMin > 0 )
 			|| ( ScreenScanRect.xMax < 1 ) || ( ScreenScanRect.yMax < 1 ) ;
@@ -267,7 +267,7 @@ public class GUICtrlRotate : MonoBehaviour
 				m_bStationary = true;
 				m_fStationaryWaitTime = 0;
 				m_vTouchPos = m_Touch.Position;
-				m_nTouchID = (int)m_Touch.ID;
+				m_nTouchID = m_Touch.ID;
 				break;
 				
 			case PlatformInput.ClickPhase.Stationary:

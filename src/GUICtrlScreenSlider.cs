@@ -45,9 +45,9 @@ public class GUICtrlScreenSlider : MonoBehaviour
     {
         // Clicks are hit-tested through the camera tagged GUICamera, falling back to the main
         // camera when no such object or camera exists.
-        GameObject Camera = GameObject.FindGameObjectWithTag("GUICamera");
-        if (Camera != null && Camera.camera != null)
-            m_Camera = Camera.camera;
+        GameObject guiCamera = GameObject.FindGameObjectWithTag("GUICamera");
+        if (guiCamera != null && guiCamera.camera != null)
+            m_Camera = guiCamera.camera;
         else
             m_Camera = UnityEngine.Camera.mainCamera;
 

@@ -197,10 +197,10 @@ public class KineticScrollBase : MonoBehaviour
         // poszukaj kamery 
         if (!Camera)
         {
-            GameObject o = GameObject.FindGameObjectWithTag("GUICamera");
-            if ((o != null) && (o.camera != null))
+            GameObject guiCamera = GameObject.FindGameObjectWithTag("GUICamera");
+            if ((guiCamera != null) && (guiCamera.camera != null))
             {
-                Camera = o.camera;
+                Camera = guiCamera.camera;
             }
             if (!Camera)
             {
