@@ -17,8 +17,7 @@ class SailboatSteerPro : SailboatBoatController
         float fDelta = 0;
         if (Input.GetKey(KeyCode.LeftArrow))
         {
-            // -150 here equals -KEY_SENSETIVITY.
-            fDelta = -150f * timeDelta * Sensetivity;
+            fDelta = -KEY_SENSETIVITY * timeDelta * Sensetivity;
             Ctrl.Rotation -= fDelta;
         }
         else if (Input.GetKey(KeyCode.RightArrow))
