@@ -211,9 +211,8 @@ public class GUIDialog3DScript : MonoBehaviour
                     m_bDontDrag = false;
                     for (int i = 0; i < m_Hits.Length; i++)
                     {
-                        RaycastHit ray = m_Hits[i];
-                        int n = Array.IndexOf(DontDrag, ray.collider);
-                        if (n != -1)
+                        RaycastHit hit = m_Hits[i];
+                        if (Array.IndexOf(DontDrag, hit.collider) != -1)
                         {
                             m_bDontDrag = true;
                             break;
@@ -229,18 +228,18 @@ public class GUIDialog3DScript : MonoBehaviour
                     // Only the first hit collider is tested here, and the result is ignored.
                     if (m_Hits.Length > 0)
                     {
-                        PlayButtonSound(m_Hits[0].collider);
+                        IsButtonHit(m_Hits[0].collider);
                     }
                     
                     // Empty bodies stop the chain at the first hit button: Yes, then No, then
                     // custom buttons in array order.
-                    if (PlayButtonSound(m_ButtonYes)) {}
-                    else if (PlayButtonSound(m_ButtonNo)) {}
+                    if (IsButtonHit(m_ButtonYes)) {}
+                    else if (IsButtonHit(m_ButtonNo)) {}
                     else if (CustomButtons != null)
                         for (int i = 0; i < CustomButtons.Length; i++)
                         {
                             Collider coButton = CustomButtons[i];
-                            if (PlayButtonSound(coButton))
+                            if (IsButtonHit(coButton))
                                 break;
                         }
                 }
@@ -840,8 +839,8 @@ public class GUIDialog3DScript : MonoBehaviour
         {
             for (int i = 0; i < m_Hits.Length; i++)
             {
-                RaycastHit ray = m_Hits[i];
-                if (ray.collider == button)
+                RaycastHit hit = m_Hits[i];
+                if (hit.collider == button)
                 {
                     Debug.Log("GUIDialog3D: " + name + "." + button.name + " clicked");
 
@@ -865,14 +864,14 @@ public class GUIDialog3DScript : MonoBehaviour
     /// <summary>
     /// Only checks whether the button was hit; it plays no sound.
     /// </summary>
-    private bool PlayButtonSound(Collider coButton)
+    private bool IsButtonHit(Collider coButton)
     {
         if (coButton != null)
         {
             for (int i = 0; i < m_Hits.Length; i++)
             {
-                RaycastHit ray = m_Hits[i];
-                if (ray.collider == coButton)
+                RaycastHit hit = m_Hits[i];
+                if (hit.collider == coButton)
                 {
                     return true;
                 }
