@@ -71,8 +71,8 @@ public class GUISailboatDirectionNotifier : MonoBehaviour
 		Vector3 euler = new Vector3();
 		Vector3 position = new Vector3();
 		
-		float halfWidth = Screen.width;
-		float halfHeight = Screen.height;
+		float screenWidth = Screen.width;
+		float screenHeight = Screen.height;
 		
 		float angle = q.eulerAngles.y;
 		
@@ -83,26 +83,26 @@ public class GUISailboatDirectionNotifier : MonoBehaviour
 			if (angle >= 315f)
 				angle -= 360f;
 			
-			position.y = halfHeight/2f;
-			position.x = angle/90f * halfWidth;
+			position.y = screenHeight/2f;
+			position.x = angle/90f * screenWidth;
 		}
 		else if (angle < 135f)
 		{
 			euler = new Vector3(0,0,90);
-			position.x = halfWidth/2f;
-			position.y = -(angle-90)/90f * halfHeight;
+			position.x = screenWidth/2f;
+			position.y = -(angle-90)/90f * screenHeight;
 		}
 		else if (angle < 225f)
 		{
 			euler = new Vector3(0,0,180);
-			position.y = -halfHeight/2f;
-			position.x = -(angle-180)/90f * halfWidth;
+			position.y = -screenHeight/2f;
+			position.x = -(angle-180)/90f * screenWidth;
 		}
 		else if (angle < 315f)
 		{
 			euler = new Vector3(0,0,270);
-			position.x = -halfWidth/2f;
-			position.y = (angle-270)/90f * halfHeight;
+			position.x = -screenWidth/2f;
+			position.y = (angle-270)/90f * screenHeight;
 		}
 
 		transform.localPosition = position;
