@@ -4,9 +4,9 @@ public class Icek : MonoBehaviour {
 	void Start () {
 	}
 	void Update () {
-		Vector3 dupa =  GlobalGameData.Get().WindNormal;
+		Vector3 wind =  GlobalGameData.Get().WindNormal;
 		// Turns the object to face along the wind direction, aiming at a point 8 units ahead of
 		// itself.
-		transform.LookAt(transform.position + dupa * 8.0f) ;
+		transform.LookAt(transform.position + wind * 8.0f) ;
 	}
 }
