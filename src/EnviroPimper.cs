@@ -49,14 +49,14 @@ public class EnviroPimper:MonoBehaviour
             for (int i = 0; i < this._Skyboxes.Length; i++)
             {
                 // Buttons are stacked 64 layout units apart starting at 64.
-                if (GUI.Button(new Rect(8f * this.m_nSize, (float) (0x40 + (i * 0x40)) * this.m_nSize, 160f * this.m_nSize, 40f * this.m_nSize), this._Skyboxes[i].name))
+                if (GUI.Button(new Rect(8f * this.m_nSize, (64 + (i * 64)) * this.m_nSize, 160f * this.m_nSize, 40f * this.m_nSize), this._Skyboxes[i].name))
                 {
                     this._SkyboxComponent.material = this._Skyboxes[i];
                 }
             }
             for (int i = 0; i < this._Bumps.Length; i++)
             {
-                if (GUI.Button(new Rect(856f * this.m_nSize, (float) (0x40 + (i * 0x40)) * this.m_nSize, 160f * this.m_nSize, 40f * this.m_nSize), this._Bumps[i].name))
+                if (GUI.Button(new Rect(856f * this.m_nSize, (64 + (i * 64)) * this.m_nSize, 160f * this.m_nSize, 40f * this.m_nSize), this._Bumps[i].name))
                 {
                     this.m_WaterMaterial.SetTexture("_BumpMap", this._Bumps[i]);
                 }
@@ -64,17 +64,17 @@ public class EnviroPimper:MonoBehaviour
             for (int i = 0; i < this._Fresnels.Length; i++)
             {
                 // Fresnel buttons start one slot below the last bump button, leaving a gap row.
-                if (GUI.Button(new Rect(856f * this.m_nSize, (float) (0x40 + ((this._Bumps.Length + 1) + i) * 0x40) * this.m_nSize, 160f * this.m_nSize, 40f * this.m_nSize), this._Fresnels[i].name))
+                if (GUI.Button(new Rect(856f * this.m_nSize, (64 + ((this._Bumps.Length + 1) + i) * 64) * this.m_nSize, 160f * this.m_nSize, 40f * this.m_nSize), this._Fresnels[i].name))
                 {
                     this.m_WaterMaterial.SetTexture("_Fresnel", this._Fresnels[i]);
                 }
             }
             GUI.Box(new Rect(200f * this.m_nSize, 8f * this.m_nSize, 256f * this.m_nSize, 32f * this.m_nSize), "Universal Color Slider (UCS)");
-            GUI.Box(new Rect(200f * this.m_nSize, 64f * this.m_nSize, 96f * this.m_nSize, 32f * this.m_nSize), "R: " + (((int) (255f * this.m_fRed))).ToString());
+            GUI.Box(new Rect(200f * this.m_nSize, 64f * this.m_nSize, 96f * this.m_nSize, 32f * this.m_nSize), "R: " + ((int) (255f * this.m_fRed)).ToString());
             this.m_fRed = GUI.HorizontalSlider(new Rect(320f * this.m_nSize, 72f * this.m_nSize, 500f * this.m_nSize, 32f * this.m_nSize), this.m_fRed, 0f, 1f);
-            GUI.Box(new Rect(200f * this.m_nSize, 128f * this.m_nSize, 96f * this.m_nSize, 32f * this.m_nSize), "G: " + (((int) (255f * this.m_fGreen))).ToString());
+            GUI.Box(new Rect(200f * this.m_nSize, 128f * this.m_nSize, 96f * this.m_nSize, 32f * this.m_nSize), "G: " + ((int) (255f * this.m_fGreen)).ToString());
             this.m_fGreen = GUI.HorizontalSlider(new Rect(320f * this.m_nSize, 136f * this.m_nSize, 500f * this.m_nSize, 32f * this.m_nSize), this.m_fGreen, 0f, 1f);
-            GUI.Box(new Rect(200f * this.m_nSize, 192f * this.m_nSize, 96f * this.m_nSize, 32f * this.m_nSize), "B: " + (((int) (255f * this.m_fBlue))).ToString());
+            GUI.Box(new Rect(200f * this.m_nSize, 192f * this.m_nSize, 96f * this.m_nSize, 32f * this.m_nSize), "B: " + ((int) (255f * this.m_fBlue)).ToString());
             this.m_fBlue = GUI.HorizontalSlider(new Rect(320f * this.m_nSize, 200f * this.m_nSize, 500f * this.m_nSize, 32f * this.m_nSize), this.m_fBlue, 0f, 1f);
             GUI.Box(new Rect(200f * this.m_nSize, 256f * this.m_nSize, 96f * this.m_nSize, 32f * this.m_nSize), "A: " + this.m_fAlpha);
             // Alpha doubles as fog density, hence the narrow 0 to 0.02 range.
@@ -106,8 +106,8 @@ public class EnviroPimper:MonoBehaviour
             }
             if (GUI.Button(new Rect(600f * this.m_nSize, 320f * this.m_nSize, 192f * this.m_nSize, 32f * this.m_nSize), "Update SPEC color"))
             {
-                Water water2 = (Water) UnityEngine.Object.FindObjectOfType(typeof(Water));
-                this.m_WaterMaterial = water2.renderer.material;
+                Water water = (Water) UnityEngine.Object.FindObjectOfType(typeof(Water));
+                this.m_WaterMaterial = water.renderer.material;
                 if (this.m_WaterMaterial.HasProperty("_WaterSpecularColor"))
                 {
                     print("Has SPEC");
@@ -144,8 +144,7 @@ public class EnviroPimper:MonoBehaviour
                 this.m_WaterMaterial.SetColor("_WaterSpecularColor", new Color(this.m_fRed, this.m_fGreen, this.m_fBlue, 1f));
             }
             string text = string.Concat(new object[] { "Fog color: ", ((int) (255f * RenderSettings.fogColor.r)).ToString(), ", ", ((int) (255f * RenderSettings.fogColor.g)).ToString(), ", ", ((int) (255f * RenderSettings.fogColor.b)).ToString(), "\nFog intensity: ", RenderSettings.fogDensity, "\nLight color: ", ((int) (255f * this.m_MLC.TheLight.color.r)).ToString(), ", ", ((int) (255f * this.m_MLC.TheLight.color.g)).ToString(), ", ", ((int) (255f * this.m_MLC.TheLight.color.b)).ToString(), "\n", this._SkyboxComponent.material.name, "\n", this.m_WaterMaterial.GetTexture("_BumpMap").name, "\n", this.m_WaterMaterial.GetTexture("_Fresnel").name, "\nWave scale: ", this.m_WaterMaterial.GetFloat("_WaveScale").ToString(), "\nSpec color: ", ((int) (255f * this.m_WaterMaterial.GetColor("_WaterSpecularColor").r)).ToString(), ", ", ((int) (255f * this.m_WaterMaterial.GetColor("_WaterSpecularColor").g)).ToString(), ", ", ((int) (255f * this.m_WaterMaterial.GetColor("_WaterSpecularColor").b)).ToString(), ", ", ((int) (255f * this.m_WaterMaterial.GetColor("_WaterSpecularColor").a)).ToString(), "\nShininess: ", this.m_WaterMaterial.GetFloat("_Shininess").ToString() });
-            string str2 = text;
-            GUI.Box(new Rect(8f * this.m_nSize, (float) (0x40 + (0x40 * this._Skyboxes.Length)) * this.m_nSize, 224f * this.m_nSize, 160f * this.m_nSize), str2);
+            GUI.Box(new Rect(8f * this.m_nSize, (64 + (64 * this._Skyboxes.Length)) * this.m_nSize, 224f * this.m_nSize, 160f * this.m_nSize), text);
             // Empty box drawn behind the toggle as its background.
             GUI.Box(new Rect(512f * this.m_nSize, 8f * this.m_nSize, 256f * this.m_nSize, 32f * this.m_nSize), string.Empty);
             this._GuiCamera.enabled = GUI.Toggle(new Rect(512f * this.m_nSize, 8f * this.m_nSize, 256f * this.m_nSize, 32f * this.m_nSize), this._GuiCamera.enabled, "Show/hide fvcking GUI");
@@ -155,7 +154,7 @@ public class EnviroPimper:MonoBehaviour
     private void Start()
     {
         // E.g. a 2048-pixel-wide screen doubles every rectangle.
-        this.m_nSize = ((float) Screen.width) / 1024f;
+        this.m_nSize = Screen.width / 1024f;
         this.m_UpdateSpec = false;
         this.m_UpdateFog = false;
         this.m_UpdateLight = false;
