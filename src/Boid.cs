@@ -318,7 +318,7 @@ public class Boid {
 		int number = visibleFriends.Count;
 		for (int i=0; i<number; i++)
 		{
-			Boid t = (Boid)visibleFriends[i];
+			Boid t = visibleFriends[i];
 			center += t.Position;
 		}
 
@@ -377,15 +377,15 @@ public class Boid {
 	*/
 	void SeeAttractors()
 	{
-		Vector2 attractorDirecvector = Vector2.zero;
+		Vector2 attractorPosition = Vector2.zero;
 		Transform[] attractors = CurrentFlock.Attractors;
 		float min_distance = Mathf.Infinity;
 		nearestAttractor = null;
 		for (int i = attractors.Length - 1; i >= 0; i--)
 		{
-			attractorDirecvector.x = attractors[i].position.x;
-			attractorDirecvector.y = attractors[i].position.z;
-			float distance = CanISee(attractorDirecvector);
+			attractorPosition.x = attractors[i].position.x;
+			attractorPosition.y = attractors[i].position.z;
+			float distance = CanISee(attractorPosition);
 			if (distance<min_distance)
 			{
 				min_distance = distance;
@@ -451,15 +451,15 @@ public class Boid {
 		// If there is remote predators, aggregate their positions
 		if (size_remotePredators>0)
 		{
-			Vector2 var_remotePredator = Vector2.zero;
+			Vector2 remotePredatorPosition = Vector2.zero;
 			for (int i = size_remotePredators-1; i >= 0; i--)
 			{
-				var_remotePredator.x = rPredators[i].position.x;
-				var_remotePredator.y = rPredators[i].position.z;
-				float distance = CanISee(var_remotePredator);
+				remotePredatorPosition.x = rPredators[i].position.x;
+				remotePredatorPosition.y = rPredators[i].position.z;
+				float distance = CanISee(remotePredatorPosition);
 				if (distance < min_distance)
 				{
-					nearestPredatorPosition = var_remotePredator;
+					nearestPredatorPosition = remotePredatorPosition;
 					nearestPredatorDist = distance;
 					min_distance = distance;
 				}
