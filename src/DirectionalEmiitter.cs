@@ -30,10 +30,10 @@ public class DirectionalEmiitter : MonoBehaviour
 		{
 			// The signed yaw of Direction from +Z, with a negative Cross y giving a negative
 			// angle. Example: direction -X gives -90, so ang = 270.
-			float ang2 = Vector3.Angle(Vector3.forward, Direction);
-			ang2 = Vector3.Cross(Vector3.forward, Direction).y < 0 ? -ang2 : ang2;
+			float angle = Vector3.Angle(Vector3.forward, Direction);
+			angle = Vector3.Cross(Vector3.forward, Direction).y < 0 ? -angle : angle;
 			
-			ang = 180 - ang2;
+			ang = 180 - angle;
 		
 			Vector3 position = transform.position + Vector3.Scale(Random.insideUnitSphere, Ellipsoid);
 			float size = Random.Range(Emiter.minSize, Emiter.maxSize);

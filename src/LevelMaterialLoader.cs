@@ -33,12 +33,12 @@ public class LevelMaterialLoader : MonoBehaviour
 		string sDevice = SystemInfo.deviceModel.ToLower();
 
 
-		bool bBBlack = false;
+		bool bSpecularWater = false;
 
 		// The device model was lowercased, so the match string must be lowercase.
 		if (sDevice.Contains("samsung gt-i9300")) // Galaxy S3 Specular Water
-			bBBlack = true;
-		if (bBBlack)
+			bSpecularWater = true;
+		if (bSpecularWater)
 		{
 			_WaterPlane.material = _SpecularWaterMaterial;
 		}

@@ -102,13 +102,13 @@ public class MeshFrame : MonoBehaviour
 		newUV[0x19] = new Vector2(0.75f, 0.0f);
 		mesh.uv = newUV;
 
-		Vector3[] array3 = new Vector3[0x1A];
-		for (int i = 0; i < array3.Length; i++)
+		Vector3[] newNormals = new Vector3[0x1A];
+		for (int i = 0; i < newNormals.Length; i++)
 		{
 			// Every normal points toward -z, toward a camera looking along +z.
-			array3[i] = new Vector3(0f, 0f, -1f);
+			newNormals[i] = new Vector3(0f, 0f, -1f);
 		}
-		mesh.normals = array3;
+		mesh.normals = newNormals;
 		mesh.RecalculateBounds();
 
 		// When split, submesh 0 holds the border and tab and submesh 1 the three inner quads, so
