@@ -114,11 +114,11 @@ public class CinematicCamera : MonoBehaviour
 			return;
 		}
 
-		foreach (TargetAndKey taw in _Targets)
+		foreach (TargetAndKey targetAndKey in _Targets)
 		{
-			if (Input.GetKeyDown(taw._Key))
+			if (Input.GetKeyDown(targetAndKey._Key))
 			{
-				m_CurrentTarget = taw._Target;
+				m_CurrentTarget = targetAndKey._Target;
 				
 				// only re parent when we are ina follow mode not lock mode
 				if(!m_LockRotation)

@@ -21,15 +21,15 @@ public class SoundManager : MonoBehaviour
 			{
 				// Searches the scene lazily, only while no instance is cached. With duplicates the
 				// first one found wins and an error is logged.
-				Object[] o = FindObjectsOfType(typeof(SoundManager));
+				Object[] managers = FindObjectsOfType(typeof(SoundManager));
 				
-				if (o.Length > 1)
+				if (managers.Length > 1)
 				{
 					Debug.LogError("Wielu managerów dźwięku na scenie.");
 				}
 				
-				if (o.Length > 0)
-					s_Instance = (SoundManager)o[0];
+				if (managers.Length > 0)
+					s_Instance = (SoundManager)managers[0];
 			}
 			
 			return s_Instance;

@@ -154,14 +154,14 @@ public class SpriteManager : MonoBehaviour
 		// creating rotation matrix
 		rotation = Quaternion.AngleAxis(angle, Vector3.up);
 		
-		int currentSpriteNumber = queue_sprite_id*4;
+		int vertexIndex = queue_sprite_id*4;
 		
 		// sets in world space each verticie
 		for(int i = 0; i != 4; ++i)
 		{
-			newVertices[currentSpriteNumber] = rotation*baseVertices[i]*size+pos;
-			newUVs[currentSpriteNumber] = baseUVs[i];
-			currentSpriteNumber++;
+			newVertices[vertexIndex] = rotation*baseVertices[i]*size+pos;
+			newUVs[vertexIndex] = baseUVs[i];
+			vertexIndex++;
 		}
 		
 		queue_sprite_id += 1;
