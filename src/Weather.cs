@@ -268,23 +268,23 @@ public class Weather : MonoBehaviour {
 	/// <summary>
 	/// Changes emiter properties if speed is greater than 0.
 	/// </summary>
-	/// <param name="rotator">Reference to the DirectionalEmiter.</param>
-	/// <param name="rotatorTransform">Transform moved along with the boat.</param>
+	/// <param name="emitter">Reference to the DirectionalEmiter.</param>
+	/// <param name="emitterTransform">Transform moved along with the boat.</param>
 	/// <param name="speed">Emitter speed.</param>
-	private void SetEmitter(DirectionalEmiitter rotator, Transform rotatorTransform, float speed)
+	private void SetEmitter(DirectionalEmiitter emitter, Transform emitterTransform, float speed)
 	{
 		// A speed of zero means the emitter was never set up, so it is left as it is.
-		if(speed > 0.0f && rotator != null)
+		if(speed > 0.0f && emitter != null)
 		{
 			Vector3 targetDirection = GlobalGameData.Get().WindNormal*speed; //target direction for waves
 			// Half the distance the boat has moved since the last step is taken off the velocity,
 			// so particles lag less behind a moving boat. For example, a 2 m move gives a 1 m
 			// correction.
-			Vector3 boatVector		= (m_BoatTransform.position - rotatorTransform.position) *0.5f;
+			Vector3 boatVector		= (m_BoatTransform.position - emitterTransform.position) *0.5f;
 			
-			rotatorTransform.position = m_BoatTransform.position;
-			rotator.Direction = targetDirection;
-			rotator.Emiter.worldVelocity = targetDirection - boatVector;
+			emitterTransform.position = m_BoatTransform.position;
+			emitter.Direction = targetDirection;
+			emitter.Emiter.worldVelocity = targetDirection - boatVector;
 		}
 	}
 }
