@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using System.Runtime.CompilerServices;
 
 [RequireComponent(typeof(MeshFilter))]
 public class MeshFrame : MonoBehaviour
