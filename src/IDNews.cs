@@ -28,7 +28,7 @@ public class IDNews : MonoBehaviour
 	
 	private bool m_bTextureDownloaded = false; // aktualizowania textury co wykonuj sie jak aplikacja pojdzie w tlo i wroci
 	private int m_nNewsVersion = -1;
-	private string m_strIOSRedirect = "www.newsportal.example";
+	private string m_strRedirect = "www.newsportal.example";
 	
 	
 	public static event System.Action<int> EventTextureDownloaded; 
@@ -65,7 +65,7 @@ public class IDNews : MonoBehaviour
 						
 			if (_Collider.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition),out hit,10000f))
 			{
-				Application.OpenURL(m_strIOSRedirect);				
+				Application.OpenURL(m_strRedirect);				
 			}
 	
 		}
@@ -166,7 +166,7 @@ public class IDNews : MonoBehaviour
 		if (www.error == null) 	
 		{
 			// The downloaded text replaces the URL that a click opens.
-			m_strIOSRedirect = www.text;
+			m_strRedirect = www.text;
 		}
 		else
 		{
